@@ -1,0 +1,492 @@
+using System;
+using System.Net.Mail;
+using TORTEZA.SysMessagingItems;
+using TORTEZA.SysWriterCommon;
+using LOGGER = TORTEZA.SysWriterCommon.Logger;
+using TORTEZA.SysWriterCommon.DataUtil;
+using System.IO;
+
+using Attachment = TORTEZA.SysMessagingItems.Attachment;
+
+
+using Redemption;
+using WRITER_CONSTANT = TORTEZA.SysWriterCommon.Constants;
+using System.Runtime.CompilerServices;
+
+namespace PSTWriter
+{
+    public partial class RedemptionWriter : PSTWriter
+    {
+        #region Member Functions
+
+        #region New Functions
+        #region createTaskItem
+        /// <summary>
+        /// Create a Task item & save to PST FILE.
+        /// </summary>
+        /// <param name="f_messageItem">Task item to save.</param>
+        /// <param name="FolderPath">Path of the target folder in the PST.</param>
+        /// <returns>false if the item could not be saved.</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool SaveTaskItemToPST(GenericMessageItem f_messageItem, string FolderPath)
+        {
+            #region Constant
+            #region Constants
+            const string methodName = "createTaskItem";
+            #endregion
+            #endregion
+            #region Variables
+            RDOFolder pstFolder = null;
+            TaskItem tskItem = null;
+            RDOTaskItem newTaskItem = null;
+            RDORecurrencePattern rdoRecPattern = null;
+            bool htmlSet = false;
+            #endregion
+            #region try-catch block
+            try
+            {
+                #region Try - Catch block
+                pstFolder = CreateFolderIfNotPresent(FolderPath);
+                tskItem = (TaskItem)f_messageItem;
+                newTaskItem = (RDOTaskItem)pstFolder.Items.Add(rdoItemType.olTaskItem);
+                #region Try-Catch Block
+                try
+                {
+                    newTaskItem.ActualWork = tskItem.ActualWork;
+                    newTaskItem.AlternateRecipientAllowed =
+                                                        tskItem.AlternateRecipientAllowed;
+                    newTaskItem.AutoForwarded = tskItem.AutoForwarded;
+                    newTaskItem.BCC = tskItem.BCC;
+                    newTaskItem.BillingInformation = tskItem.BillingInformation;
+                    if (!string.IsNullOrEmpty(tskItem.Body))
+                    {
+                        newTaskItem.Body = tskItem.Body;
+                        newTaskItem.BodyFormat = 1;
+                        htmlSet = true;
+                    }
+                    newTaskItem.CardData = tskItem.CardData;
+                    try
+                    {
+                        newTaskItem.Categories = tskItem.Categories;
+                    }
+                    catch (Exception categoryEx)
+                    {
+                        m_objLogFile.LogInformation(categoryEx.Message);
+                        m_objLogFile.LogInformation(categoryEx.StackTrace);
+                    }
+                    newTaskItem.CC = tskItem.CC;
+                    newTaskItem.Companies = tskItem.Companies;
+                    newTaskItem.Complete = tskItem.Complete;
+                    newTaskItem.ConversationTopic = tskItem.ConversationTopic;
+                    if (tskItem.DateCompleted != DateTime.MinValue && tskItem.DateCompleted != DateTime.MaxValue)
+                    {
+                        newTaskItem.DateCompleted = tskItem.DateCompleted;
+                    }
+                    if (tskItem.DeferredDeliveryTime != DateTime.MinValue && tskItem.DeferredDeliveryTime != DateTime.MaxValue)
+                    {
+                        newTaskItem.DeferredDeliveryTime = tskItem.DeferredDeliveryTime;
+                    }
+                    newTaskItem.DelegationState = (rdoTaskDelegationState)tskItem.DelegationState;
+                    newTaskItem.DeleteAfterSubmit = tskItem.DeleteAfterSubmit;
+                    newTaskItem.DownloadPictures = tskItem.DownloadPictures;
+                    if (tskItem.ExpiryTime != DateTime.MinValue && tskItem.ExpiryTime != DateTime.MaxValue)
+                    {
+                        newTaskItem.ExpiryTime = tskItem.ExpiryTime;
+                    }
+                    if (tskItem.FlagDueBy != DateTime.MinValue && tskItem.FlagDueBy != DateTime.MaxValue)
+                    {
+                        newTaskItem.FlagDueBy = tskItem.FlagDueBy;
+                    }
+                    newTaskItem.FlagIcon = tskItem.FlagIcon;
+                    newTaskItem.FlagRequest = tskItem.FlagRequest;
+                    newTaskItem.FlagStatus = tskItem.FlagStatus;
+                    newTaskItem.HidePaperClip = tskItem.HidePaperClip;
+                    if (!string.IsNullOrEmpty(tskItem.HTMLBody) && !htmlSet)
+                    {
+                        newTaskItem.HTMLBody = tskItem.HTMLBody;
+                        newTaskItem.BodyFormat = 2;
+                    }
+                    newTaskItem.Importance = tskItem.Importance;
+                    newTaskItem.InternetCodepage = tskItem.InternetCodepage;
+                    newTaskItem.MessageClass = "IPM.Task";
+                    newTaskItem.Mileage = tskItem.Mileage;
+                    newTaskItem.NoAging = tskItem.NoAging;
+                    newTaskItem.Ordinal = tskItem.Ordinal;
+                    newTaskItem.OriginatorDeliveryReportRequested = tskItem.OriginatorDeliveryReportRequested;
+                    newTaskItem.Owner = tskItem.Owner;
+                    newTaskItem.PercentComplete = tskItem.PercentComplete;
+                    newTaskItem.ReadReceiptRequested = tskItem.ReadReceiptRequested;
+                    newTaskItem.ReceivedByEntryID = tskItem.ReceivedByEntryID;
+                    newTaskItem.ReceivedByName = tskItem.ReceivedByName;
+                    newTaskItem.ReceivedOnBehalfOfEntryID = tskItem.ReceivedOnBehalfOfEntryID;
+                    newTaskItem.ReceivedOnBehalfOfName = tskItem.ReceivedOnBehalfOfName;
+                    if (tskItem.ReceivedTime != DateTime.MinValue && tskItem.ReceivedTime != DateTime.MaxValue)
+                    {
+                        newTaskItem.ReceivedTime = tskItem.ReceivedTime;
+                    }
+                    newTaskItem.RecipientReassignmentProhibited = tskItem.RecipientReassignmentProhibited;
+                    newTaskItem.ReminderOverrideDefault = tskItem.ReminderOverrideDefault;
+                    if (tskItem.ReminderSet)
+                    {
+                        newTaskItem.ReminderPlaySound = tskItem.ReminderPlaySound;
+                        newTaskItem.ReminderSet = tskItem.ReminderSet;
+                        newTaskItem.ReminderSoundFile = tskItem.ReminderSoundFile;
+                        if (tskItem.ReminderTime != DateTime.MinValue && tskItem.ReminderTime != DateTime.MaxValue)
+                        {
+                            newTaskItem.ReminderTime = tskItem.ReminderTime;
+                        }
+                    }
+                    newTaskItem.Role = tskItem.Role;
+                    if (!string.IsNullOrEmpty(tskItem.RTFBody) && !htmlSet)
+                    {
+                        newTaskItem.RTFBody = tskItem.RTFBody;
+                        newTaskItem.BodyFormat = 3;
+                    }
+                    newTaskItem.SchedulePlusPriority = tskItem.SchedulePlusPriority;
+                    newTaskItem.SenderEmailAddress = tskItem.SenderEmailAddress;
+                    newTaskItem.SenderEmailType = tskItem.SenderEmailType;
+                    newTaskItem.SenderEntryID = tskItem.SenderEntryID;
+                    newTaskItem.SenderName = tskItem.SenderName;
+                    newTaskItem.Sensitivity = tskItem.Sensitivity;
+                    newTaskItem.Sent = tskItem.Sent;
+                    if (tskItem.SentOn != DateTime.MinValue && tskItem.SentOn != DateTime.MaxValue)
+                    {
+                        newTaskItem.SentOn = tskItem.SentOn;
+                    }
+                    newTaskItem.SentOnBehalfOfEmailAddress = tskItem.SentOnBehalfOfEmailAddress;
+                    newTaskItem.SentOnBehalfOfEmailType = tskItem.SentOnBehalfOfEmailType;
+                    newTaskItem.SentOnBehalfOfEntryID = tskItem.SentOnBehalfOfEntryID;
+                    newTaskItem.SentOnBehalfOfName = tskItem.SentOnBehalfOfName;
+                    if (tskItem.StartDate != DateTime.MinValue && tskItem.StartDate != DateTime.MaxValue)
+                    {
+                        newTaskItem.StartDate = tskItem.StartDate;
+                    }
+
+                    if (tskItem.DueDate != DateTime.MinValue && tskItem.DueDate != DateTime.MaxValue)
+                    {
+                        newTaskItem.DueDate = tskItem.DueDate;
+                    }
+                    newTaskItem.Status = tskItem.Status;
+                    newTaskItem.StatusOnCompletionRecipients = tskItem.StatusOnCompletionRecipients;
+                    newTaskItem.StatusUpdateRecipients = tskItem.StatusUpdateRecipients;
+                    newTaskItem.TeamTask = tskItem.TeamTask;
+                    newTaskItem.TotalWork = tskItem.TotalWork;
+                    newTaskItem.Subject = tskItem.Subject;
+                    newTaskItem.To = tskItem.To;
+                    newTaskItem.UnRead = tskItem.UnRead;
+                    newTaskItem.VotingOptions = tskItem.VotingOptions;
+                    newTaskItem.VotingResponse = tskItem.VotingResponse;
+                    #region Attachments
+                    if (tskItem.Attachments != null && tskItem.Attachments.Count > 0)
+                    {
+                        for (int i = 0; i < tskItem.Attachments.Count; i++)
+                        {
+                            try
+                            {
+                                Attachment attachment = (Attachment)tskItem.Attachments[i];
+
+                                string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
+                                temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
+
+                                if (!Directory.Exists(temFilePath))
+                                {
+                                    Directory.CreateDirectory(temFilePath);
+                                }
+                                attachment.FileName = attachment.FileName.Replace("\0", "");
+                                attachment.FileName = attachment.FileName.Replace("\r", "");
+                                attachment.FileName = attachment.FileName.Replace("\n", "");
+                                temFilePath = temFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
+
+                                byte[] WriteData = attachment.AsArray;
+
+                                File.WriteAllBytes(temFilePath, WriteData);
+                                newTaskItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                                if (File.Exists(temFilePath))
+                                {
+                                    File.Delete(temFilePath);
+                                }
+                                attachment = null;
+                            }
+                            catch (Exception exAttch)
+                            {
+                                m_objLogFile.LogError(CLASS_NAME, methodName, "While adding attachment :: "
+                                    , exAttch);
+                            }
+                        }
+                    }
+                    #endregion
+                    #region Recurrence
+                    if (tskItem.IsRecurring)
+                    {
+                        rdoRecPattern = newTaskItem.GetRecurrencePattern();
+                        Recurrence recurrence = tskItem.ObjectRecurrence;
+                        switch (tskItem.ObjectRecurrence.RecurrencePattern)
+                        {
+                            case RecType.Daily:
+                                if (recurrence.DailyRecurrence != null)
+                                {
+                                    rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursDaily;
+                                    if (recurrence.DailyRecurrence.Interval > 0)
+                                    {
+                                        rdoRecPattern.Interval = recurrence.DailyRecurrence.Interval;
+                                    }
+                                    rdoRecPattern.Occurrences = recurrence.DailyRecurrence.Occurrence;
+                                    rdoRecPattern.PatternStartDate = recurrence.RecurrenceStartDate;
+                                    if (recurrence.DailyRecurrence.NoEndDate == false)
+                                    {
+                                        rdoRecPattern.PatternEndDate = recurrence.RecurrenceEndDate;
+                                    }
+                                }
+                                break;
+                            case RecType.Weekly:
+                                if (tskItem.ObjectRecurrence.WeeklyRecurrence != null)
+                                {
+                                    rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursWeekly;
+                                    rdoRecPattern.Interval = recurrence.WeeklyRecurrence.Interval;
+                                    rdoRecPattern.Occurrences = recurrence.WeeklyRecurrence.Occurrence;
+                                    rdoRecPattern.PatternStartDate = recurrence.RecurrenceStartDate;
+                                    if (recurrence.WeeklyRecurrence.NoEndDate == false)
+                                    {
+                                        rdoRecPattern.PatternEndDate = recurrence.RecurrenceEndDate;
+                                    }
+                                }
+                                break;
+                            case RecType.Monthly:
+                                if (tskItem.ObjectRecurrence.MonthlyRecurrence != null)
+                                {
+                                    rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursMonthly;
+                                    rdoRecPattern.Occurrences = recurrence.MonthlyRecurrence.Occurrence;
+                                    rdoRecPattern.PatternStartDate = recurrence.RecurrenceStartDate;
+                                    if (recurrence.MonthlyRecurrence.NoEndDate == false)
+                                    {
+                                        rdoRecPattern.PatternEndDate = recurrence.RecurrenceEndDate;
+                                    }
+                                }
+                                break;
+                            case RecType.MonthlyNth:
+                                if (tskItem.ObjectRecurrence.YearlyRecurrence != null)
+                                {
+                                    rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursYearly;
+                                    rdoRecPattern.Occurrences = recurrence.YearlyRecurrence.Occurrence;
+                                    rdoRecPattern.PatternStartDate = recurrence.RecurrenceStartDate;
+                                    if (recurrence.YearlyRecurrence.NoEndDate == false)
+                                    {
+                                        rdoRecPattern.PatternEndDate = recurrence.RecurrenceEndDate;
+                                    }
+                                }
+                                break;
+                        }
+                    }
+                    #endregion
+                }
+                #region Catch Block
+                catch (Exception objEx)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
+                }
+                #endregion
+                #endregion
+                newTaskItem.Save();
+                #endregion
+            }
+            #region Catch Block
+            catch (Exception objEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
+                return false;
+            }
+            #endregion
+            finally
+            {
+                pstFolder = null;
+                tskItem = null;
+                newTaskItem = null;
+            }
+            #endregion
+
+            return true;
+        }
+        #endregion
+        #region SaveNoteItemToPST
+        /// <summary>
+        /// Saves Note item if received from application to user PST
+        /// </summary>
+        /// <param name="f_messageItem">Note item to save.</param>
+        /// <param name="p_FolderPath">Path of the target folder in the PST.</param>
+        /// <returns>false if the item could not be saved.</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool SaveNoteItemToPST(GenericMessageItem f_messageItem, string p_FolderPath)
+        {
+            const string methodName = "SaveNoteItemToPST";
+            NoteItem nt = null;
+            RDONoteItem notetItem = null;
+            RDOFolder pstFolder = null;
+            try
+            {
+                #region Try-Catch block
+                nt = (NoteItem)f_messageItem;
+                pstFolder = CreateFolderIfNotPresent(p_FolderPath);
+                notetItem = (RDONoteItem)pstFolder.Items.Add(rdoItemType.olNoteItem);
+                #region Try - Catch Block
+
+                try
+                {
+                    notetItem.AlternateRecipientAllowed = nt.AlternateRecipientAllowed;
+                    notetItem.AutoForwarded = nt.AutoForwarded;
+                    notetItem.BCC = nt.BCC;
+                    if (nt.Subject == null)
+                    {
+                        notetItem.Subject = string.Empty;
+                    }
+                    else
+                    {
+                        notetItem.Subject = nt.Subject;
+                    }
+                    if (!string.IsNullOrEmpty(nt.Body))
+                    {
+                        notetItem.Body = nt.Body;
+                    }
+                    notetItem.BodyFormat = nt.BodyFormat;
+                    try
+                    {
+                        notetItem.Categories = nt.Categories;
+                    }
+                    catch (Exception catg)
+                    {
+                        m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting categories", catg);
+                    }
+                    notetItem.CC = nt.CC;
+                    notetItem.Color = (rdoNoteColor)nt.Color;
+                    notetItem.Companies = nt.Companies;
+                    notetItem.ConversationIndex = nt.ConversationIndex;
+                    notetItem.ConversationTopic = nt.ConversationTopic;
+                    if (nt.DeferredDeliveryTime != DateTime.MinValue && nt.DeferredDeliveryTime != DateTime.MaxValue)
+                    {
+                        notetItem.DeferredDeliveryTime = nt.DeferredDeliveryTime;
+                    }
+                    notetItem.DownloadPictures = nt.DownloadPictures;
+                    if (nt.ExpiryTime != DateTime.MaxValue && nt.ExpiryTime != DateTime.MinValue)
+                    {
+                        notetItem.ExpiryTime = nt.ExpiryTime;
+                    }
+                    if (nt.FlagDueBy != DateTime.MinValue && nt.FlagDueBy != DateTime.MaxValue)
+                    {
+                        notetItem.FlagDueBy = nt.FlagDueBy;
+                    }
+                    notetItem.FlagIcon = nt.FlagIcon;
+                    notetItem.FlagRequest = nt.FlagRequest;
+                    notetItem.FlagStatus = nt.FlagStatus;
+                    notetItem.Height = nt.Height;
+                    notetItem.HidePaperClip = nt.HidePaperClip;
+                    if (!string.IsNullOrEmpty(nt.HTMLBody))
+                    {
+                        notetItem.HTMLBody = nt.HTMLBody;
+                    }
+                    notetItem.Importance = nt.Importance;
+                    notetItem.InternetCodepage = nt.InternetCodepage;
+                    notetItem.Left = nt.Left;
+                    notetItem.Mileage = nt.Mileage;
+                    notetItem.NoAging = nt.NoAging;
+                    notetItem.OriginatorDeliveryReportRequested = nt.OriginatorDeliveryReportRequested;
+                    notetItem.ReadReceiptRequested = nt.ReadReceiptRequested;
+                    notetItem.ReceivedByEntryID = nt.ReceivedByEntryID;
+                    notetItem.ReceivedByName = nt.ReceivedByName;
+                    notetItem.ReceivedOnBehalfOfEntryID = nt.ReceivedOnBehalfOfEntryID;
+                    notetItem.ReceivedOnBehalfOfName = nt.ReceivedOnBehalfOfName;
+                    if (nt.ReceivedTime != DateTime.MaxValue && nt.ReceivedTime != DateTime.MinValue)
+                    {
+                        notetItem.ReceivedTime = nt.ReceivedTime;
+                    }
+                    notetItem.RecipientReassignmentProhibited = nt.RecipientReassignmentProhibited;
+                    if (nt.ReminderSet)
+                    {
+                        notetItem.ReminderOverrideDefault = nt.ReminderOverrideDefault;
+                        notetItem.ReminderPlaySound = nt.ReminderPlaySound;
+                        notetItem.ReminderSet = nt.ReminderSet;
+                        notetItem.ReminderSoundFile = nt.ReminderSoundFile;
+                        if (nt.ReminderTime != DateTime.MinValue && nt.ReminderTime != DateTime.MaxValue)
+                        {
+                            notetItem.ReminderTime = nt.ReminderTime;
+                        }
+                    }
+                    if (!string.IsNullOrEmpty(nt.RTFBody))
+                    {
+                        notetItem.RTFBody = nt.RTFBody;
+                    }
+                    notetItem.SenderEmailAddress = nt.SenderEmailAddress;
+                    notetItem.SenderEmailType = nt.SenderEmailType;
+                    notetItem.SenderEntryID = nt.SenderEntryID;
+                    notetItem.SenderName = nt.SenderName;
+                    notetItem.Sensitivity = nt.Sensitivity;
+                    notetItem.Sent = nt.Sent;
+                    if (nt.SentOn != DateTime.MaxValue && nt.SentOn != DateTime.MinValue)
+                    {
+                        notetItem.SentOn = nt.SentOn;
+                    }
+                    notetItem.SentOnBehalfOfEmailAddress = nt.SentOnBehalfOfEmailAddress;
+                    notetItem.SentOnBehalfOfEmailType = nt.SentOnBehalfOfEmailType;
+                    notetItem.SentOnBehalfOfEntryID = nt.SentOnBehalfOfEntryID;
+                    notetItem.SentOnBehalfOfName = nt.SentOnBehalfOfName;
+                    notetItem.Top = nt.Top;
+                    notetItem.MessageClass = "IPM.StickyNote";
+                    notetItem.To = nt.To;
+                    notetItem.UnRead = nt.UnRead;
+                    notetItem.VotingOptions = nt.VotingOptions;
+                    notetItem.VotingResponse = nt.VotingResponse;
+                    #region Attachments
+                    if (nt.Attachments != null && nt.Attachments.Count > 0)
+                    {
+
+                        for (int i = 0; i < nt.Attachments.Count; i++)
+                        {
+                            Attachment attachment = (Attachment)nt.Attachments[i];
+                            string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
+                            temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
+                            if (!Directory.Exists(temFilePath))
+                            {
+                                Directory.CreateDirectory(temFilePath);
+                            }
+                            temFilePath = temFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
+                            //Persist attachment to temp file
+                            byte[] WriteData = attachment.AsArray;
+                            File.WriteAllBytes(temFilePath, WriteData);
+                            notetItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                            if (File.Exists(temFilePath))
+                            {
+                                File.Delete(temFilePath);
+                            }
+                            attachment = null;
+                        }
+                    }
+                    #endregion
+                }
+                #region Catch Block
+                catch (Exception newMailItemEx)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, methodName, " Exception while setting property :"
+                        + newMailItemEx);
+                }
+                #endregion
+                #endregion
+                notetItem.Save();
+                #endregion
+            }
+            #region Catch Block
+            catch (Exception saveItemEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + saveItemEx);
+                return false;
+            }
+            #endregion
+            finally
+            {
+                nt = null;
+                notetItem = null;
+            }
+            return true;
+        }
+        #endregion
+        #endregion
+        #endregion
+    }
+}
