@@ -87,7 +87,7 @@ namespace PSTWriter
                         {
                             if (rdoObj != null)
                             {
-                                Marshal.ReleaseComObject(rdoObj);
+                                if (Marshal.IsComObject(rdoObj)) Marshal.ReleaseComObject(rdoObj);
                                 rdoObj = null;
                             }
                             if (String.IsNullOrEmpty(strSaveToFile) == false && System.IO.File.Exists(strSaveToFile) == true)
@@ -427,6 +427,8 @@ namespace PSTWriter
 
             try
             {
+                rdoDistLstObj = (RDODistListItem)CreateFolderIfNotPresent(p_strFolderPath).Items.Add(rdoItemType.olDistListItem);
+
                 if (distListItem._Reserved4 > 0)
                 {
                     rdoDistLstObj._Reserved4 = distListItem._Reserved4;
@@ -791,11 +793,14 @@ namespace PSTWriter
                     m_objLogFile.LogInformation(ex.Message);
                     m_objLogFile.LogInformation(ex.StackTrace);
                 }
+
+                rdoDistLstObj.Save();
             }
             catch (Exception ex)
             {
                 m_objLogFile.LogInformation(ex.Message);
                 m_objLogFile.LogInformation(ex.StackTrace);
+                return false;
             }
 
             return true;

@@ -1,19 +1,11 @@
 using System;
 using TORTEZA.SysMessagingItems;
 using System.Runtime.InteropServices;
-using System.Windows.Forms;
 using System.Diagnostics;
-using IWriter;
-using SysWriterCommon.IO;
-using SysWriterCommon.Extensions;
 using Logger;
-using TORTEZA.Win.Clipboard;
 using System.IO;
 using System.Runtime.CompilerServices;
-using SysWriterCommon.Win32;
-using SysWriterCommon.Text;
 using Redemption;
-using TORTEZA.MSG.MSGReader;
 namespace PSTWriter
 {
 	public partial class RedemptionWriter: PSTWriter
@@ -340,37 +332,37 @@ namespace PSTWriter
 				}
 				if(newRedEmailItem!=null)
 				{
-					Marshal.ReleaseComObject(newRedEmailItem);
+					if (Marshal.IsComObject(newRedEmailItem)) Marshal.ReleaseComObject(newRedEmailItem);
 				}
 				newRedEmailItem=null;
 				if(newContItem!=null)
 				{
-					Marshal.ReleaseComObject(newContItem);
+					if (Marshal.IsComObject(newContItem)) Marshal.ReleaseComObject(newContItem);
 				}
 				newContItem=null;
 				if(newApptItem!=null)
 				{
-					Marshal.ReleaseComObject(newApptItem);
+					if (Marshal.IsComObject(newApptItem)) Marshal.ReleaseComObject(newApptItem);
 				}
 				newApptItem=null;
 				if(newNoteItem!=null)
 				{
-					Marshal.ReleaseComObject(newNoteItem);
+					if (Marshal.IsComObject(newNoteItem)) Marshal.ReleaseComObject(newNoteItem);
 				}
 				newNoteItem=null;
 				if(newTaskItem!=null)
 				{
-					Marshal.ReleaseComObject(newTaskItem);
+					if (Marshal.IsComObject(newTaskItem)) Marshal.ReleaseComObject(newTaskItem);
 				}
 				newTaskItem=null;
 				if(newJrnlItem!=null)
 				{
-					Marshal.ReleaseComObject(newJrnlItem);
+					if (Marshal.IsComObject(newJrnlItem)) Marshal.ReleaseComObject(newJrnlItem);
 				}
 				newJrnlItem=null;
 				if(newDistlstItem!=null)
 				{
-					Marshal.ReleaseComObject(newDistlstItem);
+					if (Marshal.IsComObject(newDistlstItem)) Marshal.ReleaseComObject(newDistlstItem);
 				}
 				newDistlstItem=null;
 				parentFolder=null;

@@ -466,17 +466,17 @@ public partial class RedemptionWriter : PSTWriter
             if (m_RDOSessionForDest != null && m_RDOSessionForDest.LoggedOn)
             {
                 m_RDOSessionForDest.Logoff();
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOSessionForDest);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(m_RDOSessionForDest)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOSessionForDest);
                 m_RDOSessionForDest = null;
             }
             if (m_RDOPstStoreDest != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOPstStoreDest);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(m_RDOPstStoreDest)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOPstStoreDest);
                 m_RDOPstStoreDest = null;
             }
             if (m_RDOFolderDest != null)
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOFolderDest);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(m_RDOFolderDest)) System.Runtime.InteropServices.Marshal.ReleaseComObject(m_RDOFolderDest);
                 m_RDOFolderDest = null;
             }
         }

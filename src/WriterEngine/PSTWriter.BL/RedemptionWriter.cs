@@ -1,16 +1,12 @@
 using System;
 using System.Net.Mail;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
-using LOGGER = TORTEZA.SysWriterCommon.Logger;
-using TORTEZA.SysWriterCommon.DataUtil;
 using System.IO;
 
 using Attachment = TORTEZA.SysMessagingItems.Attachment;
 
 
 using Redemption;
-using WRITER_CONSTANT = TORTEZA.SysWriterCommon.Constants;
 using System.Runtime.CompilerServices;
 
 namespace PSTWriter
@@ -40,7 +36,6 @@ namespace PSTWriter
             TaskItem tskItem = null;
             RDOTaskItem newTaskItem = null;
             RDORecurrencePattern rdoRecPattern = null;
-            bool htmlSet = false;
             #endregion
             #region try-catch block
             try
@@ -52,130 +47,7 @@ namespace PSTWriter
                 #region Try-Catch Block
                 try
                 {
-                    newTaskItem.ActualWork = tskItem.ActualWork;
-                    newTaskItem.AlternateRecipientAllowed =
-                                                        tskItem.AlternateRecipientAllowed;
-                    newTaskItem.AutoForwarded = tskItem.AutoForwarded;
-                    newTaskItem.BCC = tskItem.BCC;
-                    newTaskItem.BillingInformation = tskItem.BillingInformation;
-                    if (!string.IsNullOrEmpty(tskItem.Body))
-                    {
-                        newTaskItem.Body = tskItem.Body;
-                        newTaskItem.BodyFormat = 1;
-                        htmlSet = true;
-                    }
-                    newTaskItem.CardData = tskItem.CardData;
-                    try
-                    {
-                        newTaskItem.Categories = tskItem.Categories;
-                    }
-                    catch (Exception categoryEx)
-                    {
-                        m_objLogFile.LogInformation(categoryEx.Message);
-                        m_objLogFile.LogInformation(categoryEx.StackTrace);
-                    }
-                    newTaskItem.CC = tskItem.CC;
-                    newTaskItem.Companies = tskItem.Companies;
-                    newTaskItem.Complete = tskItem.Complete;
-                    newTaskItem.ConversationTopic = tskItem.ConversationTopic;
-                    if (tskItem.DateCompleted != DateTime.MinValue && tskItem.DateCompleted != DateTime.MaxValue)
-                    {
-                        newTaskItem.DateCompleted = tskItem.DateCompleted;
-                    }
-                    if (tskItem.DeferredDeliveryTime != DateTime.MinValue && tskItem.DeferredDeliveryTime != DateTime.MaxValue)
-                    {
-                        newTaskItem.DeferredDeliveryTime = tskItem.DeferredDeliveryTime;
-                    }
-                    newTaskItem.DelegationState = (rdoTaskDelegationState)tskItem.DelegationState;
-                    newTaskItem.DeleteAfterSubmit = tskItem.DeleteAfterSubmit;
-                    newTaskItem.DownloadPictures = tskItem.DownloadPictures;
-                    if (tskItem.ExpiryTime != DateTime.MinValue && tskItem.ExpiryTime != DateTime.MaxValue)
-                    {
-                        newTaskItem.ExpiryTime = tskItem.ExpiryTime;
-                    }
-                    if (tskItem.FlagDueBy != DateTime.MinValue && tskItem.FlagDueBy != DateTime.MaxValue)
-                    {
-                        newTaskItem.FlagDueBy = tskItem.FlagDueBy;
-                    }
-                    newTaskItem.FlagIcon = tskItem.FlagIcon;
-                    newTaskItem.FlagRequest = tskItem.FlagRequest;
-                    newTaskItem.FlagStatus = tskItem.FlagStatus;
-                    newTaskItem.HidePaperClip = tskItem.HidePaperClip;
-                    if (!string.IsNullOrEmpty(tskItem.HTMLBody) && !htmlSet)
-                    {
-                        newTaskItem.HTMLBody = tskItem.HTMLBody;
-                        newTaskItem.BodyFormat = 2;
-                    }
-                    newTaskItem.Importance = tskItem.Importance;
-                    newTaskItem.InternetCodepage = tskItem.InternetCodepage;
-                    newTaskItem.MessageClass = "IPM.Task";
-                    newTaskItem.Mileage = tskItem.Mileage;
-                    newTaskItem.NoAging = tskItem.NoAging;
-                    newTaskItem.Ordinal = tskItem.Ordinal;
-                    newTaskItem.OriginatorDeliveryReportRequested = tskItem.OriginatorDeliveryReportRequested;
-                    newTaskItem.Owner = tskItem.Owner;
-                    newTaskItem.PercentComplete = tskItem.PercentComplete;
-                    newTaskItem.ReadReceiptRequested = tskItem.ReadReceiptRequested;
-                    newTaskItem.ReceivedByEntryID = tskItem.ReceivedByEntryID;
-                    newTaskItem.ReceivedByName = tskItem.ReceivedByName;
-                    newTaskItem.ReceivedOnBehalfOfEntryID = tskItem.ReceivedOnBehalfOfEntryID;
-                    newTaskItem.ReceivedOnBehalfOfName = tskItem.ReceivedOnBehalfOfName;
-                    if (tskItem.ReceivedTime != DateTime.MinValue && tskItem.ReceivedTime != DateTime.MaxValue)
-                    {
-                        newTaskItem.ReceivedTime = tskItem.ReceivedTime;
-                    }
-                    newTaskItem.RecipientReassignmentProhibited = tskItem.RecipientReassignmentProhibited;
-                    newTaskItem.ReminderOverrideDefault = tskItem.ReminderOverrideDefault;
-                    if (tskItem.ReminderSet)
-                    {
-                        newTaskItem.ReminderPlaySound = tskItem.ReminderPlaySound;
-                        newTaskItem.ReminderSet = tskItem.ReminderSet;
-                        newTaskItem.ReminderSoundFile = tskItem.ReminderSoundFile;
-                        if (tskItem.ReminderTime != DateTime.MinValue && tskItem.ReminderTime != DateTime.MaxValue)
-                        {
-                            newTaskItem.ReminderTime = tskItem.ReminderTime;
-                        }
-                    }
-                    newTaskItem.Role = tskItem.Role;
-                    if (!string.IsNullOrEmpty(tskItem.RTFBody) && !htmlSet)
-                    {
-                        newTaskItem.RTFBody = tskItem.RTFBody;
-                        newTaskItem.BodyFormat = 3;
-                    }
-                    newTaskItem.SchedulePlusPriority = tskItem.SchedulePlusPriority;
-                    newTaskItem.SenderEmailAddress = tskItem.SenderEmailAddress;
-                    newTaskItem.SenderEmailType = tskItem.SenderEmailType;
-                    newTaskItem.SenderEntryID = tskItem.SenderEntryID;
-                    newTaskItem.SenderName = tskItem.SenderName;
-                    newTaskItem.Sensitivity = tskItem.Sensitivity;
-                    newTaskItem.Sent = tskItem.Sent;
-                    if (tskItem.SentOn != DateTime.MinValue && tskItem.SentOn != DateTime.MaxValue)
-                    {
-                        newTaskItem.SentOn = tskItem.SentOn;
-                    }
-                    newTaskItem.SentOnBehalfOfEmailAddress = tskItem.SentOnBehalfOfEmailAddress;
-                    newTaskItem.SentOnBehalfOfEmailType = tskItem.SentOnBehalfOfEmailType;
-                    newTaskItem.SentOnBehalfOfEntryID = tskItem.SentOnBehalfOfEntryID;
-                    newTaskItem.SentOnBehalfOfName = tskItem.SentOnBehalfOfName;
-                    if (tskItem.StartDate != DateTime.MinValue && tskItem.StartDate != DateTime.MaxValue)
-                    {
-                        newTaskItem.StartDate = tskItem.StartDate;
-                    }
-
-                    if (tskItem.DueDate != DateTime.MinValue && tskItem.DueDate != DateTime.MaxValue)
-                    {
-                        newTaskItem.DueDate = tskItem.DueDate;
-                    }
-                    newTaskItem.Status = tskItem.Status;
-                    newTaskItem.StatusOnCompletionRecipients = tskItem.StatusOnCompletionRecipients;
-                    newTaskItem.StatusUpdateRecipients = tskItem.StatusUpdateRecipients;
-                    newTaskItem.TeamTask = tskItem.TeamTask;
-                    newTaskItem.TotalWork = tskItem.TotalWork;
-                    newTaskItem.Subject = tskItem.Subject;
-                    newTaskItem.To = tskItem.To;
-                    newTaskItem.UnRead = tskItem.UnRead;
-                    newTaskItem.VotingOptions = tskItem.VotingOptions;
-                    newTaskItem.VotingResponse = tskItem.VotingResponse;
+                    TaskItemToRDOTask(tskItem, ref newTaskItem);
                     #region Attachments
                     if (tskItem.Attachments != null && tskItem.Attachments.Count > 0)
                     {
@@ -307,6 +179,149 @@ namespace PSTWriter
             return true;
         }
         #endregion
+
+        /// <summary>
+        /// Copies the properties of a Task item onto the RDOTaskItem.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool TaskItemToRDOTask(TaskItem tskItem, ref RDOTaskItem newTaskItem)
+        {
+            const string methodName = "TaskItemToRDOTask";
+            bool htmlSet = false;
+            try
+            {
+                newTaskItem.ActualWork = tskItem.ActualWork;
+                newTaskItem.AlternateRecipientAllowed =
+                                                    tskItem.AlternateRecipientAllowed;
+                newTaskItem.AutoForwarded = tskItem.AutoForwarded;
+                newTaskItem.BCC = tskItem.BCC;
+                newTaskItem.BillingInformation = tskItem.BillingInformation;
+                if (!string.IsNullOrEmpty(tskItem.Body))
+                {
+                    newTaskItem.Body = tskItem.Body;
+                    newTaskItem.BodyFormat = 1;
+                    htmlSet = true;
+                }
+                newTaskItem.CardData = tskItem.CardData;
+                try
+                {
+                    newTaskItem.Categories = tskItem.Categories;
+                }
+                catch (Exception categoryEx)
+                {
+                    m_objLogFile.LogInformation(categoryEx.Message);
+                    m_objLogFile.LogInformation(categoryEx.StackTrace);
+                }
+                newTaskItem.CC = tskItem.CC;
+                newTaskItem.Companies = tskItem.Companies;
+                newTaskItem.Complete = tskItem.Complete;
+                newTaskItem.ConversationTopic = tskItem.ConversationTopic;
+                if (tskItem.DateCompleted != DateTime.MinValue && tskItem.DateCompleted != DateTime.MaxValue)
+                {
+                    newTaskItem.DateCompleted = tskItem.DateCompleted;
+                }
+                if (tskItem.DeferredDeliveryTime != DateTime.MinValue && tskItem.DeferredDeliveryTime != DateTime.MaxValue)
+                {
+                    newTaskItem.DeferredDeliveryTime = tskItem.DeferredDeliveryTime;
+                }
+                newTaskItem.DelegationState = (rdoTaskDelegationState)tskItem.DelegationState;
+                newTaskItem.DeleteAfterSubmit = tskItem.DeleteAfterSubmit;
+                newTaskItem.DownloadPictures = tskItem.DownloadPictures;
+                if (tskItem.ExpiryTime != DateTime.MinValue && tskItem.ExpiryTime != DateTime.MaxValue)
+                {
+                    newTaskItem.ExpiryTime = tskItem.ExpiryTime;
+                }
+                if (tskItem.FlagDueBy != DateTime.MinValue && tskItem.FlagDueBy != DateTime.MaxValue)
+                {
+                    newTaskItem.FlagDueBy = tskItem.FlagDueBy;
+                }
+                newTaskItem.FlagIcon = tskItem.FlagIcon;
+                newTaskItem.FlagRequest = tskItem.FlagRequest;
+                newTaskItem.FlagStatus = tskItem.FlagStatus;
+                newTaskItem.HidePaperClip = tskItem.HidePaperClip;
+                if (!string.IsNullOrEmpty(tskItem.HTMLBody) && !htmlSet)
+                {
+                    newTaskItem.HTMLBody = tskItem.HTMLBody;
+                    newTaskItem.BodyFormat = 2;
+                }
+                newTaskItem.Importance = tskItem.Importance;
+                newTaskItem.InternetCodepage = tskItem.InternetCodepage;
+                newTaskItem.MessageClass = "IPM.Task";
+                newTaskItem.Mileage = tskItem.Mileage;
+                newTaskItem.NoAging = tskItem.NoAging;
+                newTaskItem.Ordinal = tskItem.Ordinal;
+                newTaskItem.OriginatorDeliveryReportRequested = tskItem.OriginatorDeliveryReportRequested;
+                newTaskItem.Owner = tskItem.Owner;
+                newTaskItem.PercentComplete = tskItem.PercentComplete;
+                newTaskItem.ReadReceiptRequested = tskItem.ReadReceiptRequested;
+                newTaskItem.ReceivedByEntryID = tskItem.ReceivedByEntryID;
+                newTaskItem.ReceivedByName = tskItem.ReceivedByName;
+                newTaskItem.ReceivedOnBehalfOfEntryID = tskItem.ReceivedOnBehalfOfEntryID;
+                newTaskItem.ReceivedOnBehalfOfName = tskItem.ReceivedOnBehalfOfName;
+                if (tskItem.ReceivedTime != DateTime.MinValue && tskItem.ReceivedTime != DateTime.MaxValue)
+                {
+                    newTaskItem.ReceivedTime = tskItem.ReceivedTime;
+                }
+                newTaskItem.RecipientReassignmentProhibited = tskItem.RecipientReassignmentProhibited;
+                newTaskItem.ReminderOverrideDefault = tskItem.ReminderOverrideDefault;
+                if (tskItem.ReminderSet)
+                {
+                    newTaskItem.ReminderPlaySound = tskItem.ReminderPlaySound;
+                    newTaskItem.ReminderSet = tskItem.ReminderSet;
+                    newTaskItem.ReminderSoundFile = tskItem.ReminderSoundFile;
+                    if (tskItem.ReminderTime != DateTime.MinValue && tskItem.ReminderTime != DateTime.MaxValue)
+                    {
+                        newTaskItem.ReminderTime = tskItem.ReminderTime;
+                    }
+                }
+                newTaskItem.Role = tskItem.Role;
+                if (!string.IsNullOrEmpty(tskItem.RTFBody) && !htmlSet)
+                {
+                    newTaskItem.RTFBody = tskItem.RTFBody;
+                    newTaskItem.BodyFormat = 3;
+                }
+                newTaskItem.SchedulePlusPriority = tskItem.SchedulePlusPriority;
+                newTaskItem.SenderEmailAddress = tskItem.SenderEmailAddress;
+                newTaskItem.SenderEmailType = tskItem.SenderEmailType;
+                newTaskItem.SenderEntryID = tskItem.SenderEntryID;
+                newTaskItem.SenderName = tskItem.SenderName;
+                newTaskItem.Sensitivity = tskItem.Sensitivity;
+                newTaskItem.Sent = tskItem.Sent;
+                if (tskItem.SentOn != DateTime.MinValue && tskItem.SentOn != DateTime.MaxValue)
+                {
+                    newTaskItem.SentOn = tskItem.SentOn;
+                }
+                newTaskItem.SentOnBehalfOfEmailAddress = tskItem.SentOnBehalfOfEmailAddress;
+                newTaskItem.SentOnBehalfOfEmailType = tskItem.SentOnBehalfOfEmailType;
+                newTaskItem.SentOnBehalfOfEntryID = tskItem.SentOnBehalfOfEntryID;
+                newTaskItem.SentOnBehalfOfName = tskItem.SentOnBehalfOfName;
+                if (tskItem.StartDate != DateTime.MinValue && tskItem.StartDate != DateTime.MaxValue)
+                {
+                    newTaskItem.StartDate = tskItem.StartDate;
+                }
+
+                if (tskItem.DueDate != DateTime.MinValue && tskItem.DueDate != DateTime.MaxValue)
+                {
+                    newTaskItem.DueDate = tskItem.DueDate;
+                }
+                newTaskItem.Status = tskItem.Status;
+                newTaskItem.StatusOnCompletionRecipients = tskItem.StatusOnCompletionRecipients;
+                newTaskItem.StatusUpdateRecipients = tskItem.StatusUpdateRecipients;
+                newTaskItem.TeamTask = tskItem.TeamTask;
+                newTaskItem.TotalWork = tskItem.TotalWork;
+                newTaskItem.Subject = tskItem.Subject;
+                newTaskItem.To = tskItem.To;
+                newTaskItem.UnRead = tskItem.UnRead;
+                newTaskItem.VotingOptions = tskItem.VotingOptions;
+                newTaskItem.VotingResponse = tskItem.VotingResponse;
+            }
+            catch (Exception objEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
+                return false;
+            }
+            return true;
+        }
         #region SaveNoteItemToPST
         /// <summary>
         /// Saves Note item if received from application to user PST
@@ -331,108 +346,7 @@ namespace PSTWriter
 
                 try
                 {
-                    notetItem.AlternateRecipientAllowed = nt.AlternateRecipientAllowed;
-                    notetItem.AutoForwarded = nt.AutoForwarded;
-                    notetItem.BCC = nt.BCC;
-                    if (nt.Subject == null)
-                    {
-                        notetItem.Subject = string.Empty;
-                    }
-                    else
-                    {
-                        notetItem.Subject = nt.Subject;
-                    }
-                    if (!string.IsNullOrEmpty(nt.Body))
-                    {
-                        notetItem.Body = nt.Body;
-                    }
-                    notetItem.BodyFormat = nt.BodyFormat;
-                    try
-                    {
-                        notetItem.Categories = nt.Categories;
-                    }
-                    catch (Exception catg)
-                    {
-                        m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting categories", catg);
-                    }
-                    notetItem.CC = nt.CC;
-                    notetItem.Color = (rdoNoteColor)nt.Color;
-                    notetItem.Companies = nt.Companies;
-                    notetItem.ConversationIndex = nt.ConversationIndex;
-                    notetItem.ConversationTopic = nt.ConversationTopic;
-                    if (nt.DeferredDeliveryTime != DateTime.MinValue && nt.DeferredDeliveryTime != DateTime.MaxValue)
-                    {
-                        notetItem.DeferredDeliveryTime = nt.DeferredDeliveryTime;
-                    }
-                    notetItem.DownloadPictures = nt.DownloadPictures;
-                    if (nt.ExpiryTime != DateTime.MaxValue && nt.ExpiryTime != DateTime.MinValue)
-                    {
-                        notetItem.ExpiryTime = nt.ExpiryTime;
-                    }
-                    if (nt.FlagDueBy != DateTime.MinValue && nt.FlagDueBy != DateTime.MaxValue)
-                    {
-                        notetItem.FlagDueBy = nt.FlagDueBy;
-                    }
-                    notetItem.FlagIcon = nt.FlagIcon;
-                    notetItem.FlagRequest = nt.FlagRequest;
-                    notetItem.FlagStatus = nt.FlagStatus;
-                    notetItem.Height = nt.Height;
-                    notetItem.HidePaperClip = nt.HidePaperClip;
-                    if (!string.IsNullOrEmpty(nt.HTMLBody))
-                    {
-                        notetItem.HTMLBody = nt.HTMLBody;
-                    }
-                    notetItem.Importance = nt.Importance;
-                    notetItem.InternetCodepage = nt.InternetCodepage;
-                    notetItem.Left = nt.Left;
-                    notetItem.Mileage = nt.Mileage;
-                    notetItem.NoAging = nt.NoAging;
-                    notetItem.OriginatorDeliveryReportRequested = nt.OriginatorDeliveryReportRequested;
-                    notetItem.ReadReceiptRequested = nt.ReadReceiptRequested;
-                    notetItem.ReceivedByEntryID = nt.ReceivedByEntryID;
-                    notetItem.ReceivedByName = nt.ReceivedByName;
-                    notetItem.ReceivedOnBehalfOfEntryID = nt.ReceivedOnBehalfOfEntryID;
-                    notetItem.ReceivedOnBehalfOfName = nt.ReceivedOnBehalfOfName;
-                    if (nt.ReceivedTime != DateTime.MaxValue && nt.ReceivedTime != DateTime.MinValue)
-                    {
-                        notetItem.ReceivedTime = nt.ReceivedTime;
-                    }
-                    notetItem.RecipientReassignmentProhibited = nt.RecipientReassignmentProhibited;
-                    if (nt.ReminderSet)
-                    {
-                        notetItem.ReminderOverrideDefault = nt.ReminderOverrideDefault;
-                        notetItem.ReminderPlaySound = nt.ReminderPlaySound;
-                        notetItem.ReminderSet = nt.ReminderSet;
-                        notetItem.ReminderSoundFile = nt.ReminderSoundFile;
-                        if (nt.ReminderTime != DateTime.MinValue && nt.ReminderTime != DateTime.MaxValue)
-                        {
-                            notetItem.ReminderTime = nt.ReminderTime;
-                        }
-                    }
-                    if (!string.IsNullOrEmpty(nt.RTFBody))
-                    {
-                        notetItem.RTFBody = nt.RTFBody;
-                    }
-                    notetItem.SenderEmailAddress = nt.SenderEmailAddress;
-                    notetItem.SenderEmailType = nt.SenderEmailType;
-                    notetItem.SenderEntryID = nt.SenderEntryID;
-                    notetItem.SenderName = nt.SenderName;
-                    notetItem.Sensitivity = nt.Sensitivity;
-                    notetItem.Sent = nt.Sent;
-                    if (nt.SentOn != DateTime.MaxValue && nt.SentOn != DateTime.MinValue)
-                    {
-                        notetItem.SentOn = nt.SentOn;
-                    }
-                    notetItem.SentOnBehalfOfEmailAddress = nt.SentOnBehalfOfEmailAddress;
-                    notetItem.SentOnBehalfOfEmailType = nt.SentOnBehalfOfEmailType;
-                    notetItem.SentOnBehalfOfEntryID = nt.SentOnBehalfOfEntryID;
-                    notetItem.SentOnBehalfOfName = nt.SentOnBehalfOfName;
-                    notetItem.Top = nt.Top;
-                    notetItem.MessageClass = "IPM.StickyNote";
-                    notetItem.To = nt.To;
-                    notetItem.UnRead = nt.UnRead;
-                    notetItem.VotingOptions = nt.VotingOptions;
-                    notetItem.VotingResponse = nt.VotingResponse;
+                    NoteItemToRDONote(nt, ref notetItem);
                     #region Attachments
                     if (nt.Attachments != null && nt.Attachments.Count > 0)
                     {
@@ -482,6 +396,126 @@ namespace PSTWriter
             {
                 nt = null;
                 notetItem = null;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Copies the properties of a Note item onto the RDONoteItem.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool NoteItemToRDONote(NoteItem nt, ref RDONoteItem notetItem)
+        {
+            const string methodName = "NoteItemToRDONote";
+            try
+            {
+                notetItem.AlternateRecipientAllowed = nt.AlternateRecipientAllowed;
+                notetItem.AutoForwarded = nt.AutoForwarded;
+                notetItem.BCC = nt.BCC;
+                if (nt.Subject == null)
+                {
+                    notetItem.Subject = string.Empty;
+                }
+                else
+                {
+                    notetItem.Subject = nt.Subject;
+                }
+                if (!string.IsNullOrEmpty(nt.Body))
+                {
+                    notetItem.Body = nt.Body;
+                }
+                notetItem.BodyFormat = nt.BodyFormat;
+                try
+                {
+                    notetItem.Categories = nt.Categories;
+                }
+                catch (Exception catg)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting categories", catg);
+                }
+                notetItem.CC = nt.CC;
+                notetItem.Color = (rdoNoteColor)nt.Color;
+                notetItem.Companies = nt.Companies;
+                notetItem.ConversationIndex = nt.ConversationIndex;
+                notetItem.ConversationTopic = nt.ConversationTopic;
+                if (nt.DeferredDeliveryTime != DateTime.MinValue && nt.DeferredDeliveryTime != DateTime.MaxValue)
+                {
+                    notetItem.DeferredDeliveryTime = nt.DeferredDeliveryTime;
+                }
+                notetItem.DownloadPictures = nt.DownloadPictures;
+                if (nt.ExpiryTime != DateTime.MaxValue && nt.ExpiryTime != DateTime.MinValue)
+                {
+                    notetItem.ExpiryTime = nt.ExpiryTime;
+                }
+                if (nt.FlagDueBy != DateTime.MinValue && nt.FlagDueBy != DateTime.MaxValue)
+                {
+                    notetItem.FlagDueBy = nt.FlagDueBy;
+                }
+                notetItem.FlagIcon = nt.FlagIcon;
+                notetItem.FlagRequest = nt.FlagRequest;
+                notetItem.FlagStatus = nt.FlagStatus;
+                notetItem.Height = nt.Height;
+                notetItem.HidePaperClip = nt.HidePaperClip;
+                if (!string.IsNullOrEmpty(nt.HTMLBody))
+                {
+                    notetItem.HTMLBody = nt.HTMLBody;
+                }
+                notetItem.Importance = nt.Importance;
+                notetItem.InternetCodepage = nt.InternetCodepage;
+                notetItem.Left = nt.Left;
+                notetItem.Mileage = nt.Mileage;
+                notetItem.NoAging = nt.NoAging;
+                notetItem.OriginatorDeliveryReportRequested = nt.OriginatorDeliveryReportRequested;
+                notetItem.ReadReceiptRequested = nt.ReadReceiptRequested;
+                notetItem.ReceivedByEntryID = nt.ReceivedByEntryID;
+                notetItem.ReceivedByName = nt.ReceivedByName;
+                notetItem.ReceivedOnBehalfOfEntryID = nt.ReceivedOnBehalfOfEntryID;
+                notetItem.ReceivedOnBehalfOfName = nt.ReceivedOnBehalfOfName;
+                if (nt.ReceivedTime != DateTime.MaxValue && nt.ReceivedTime != DateTime.MinValue)
+                {
+                    notetItem.ReceivedTime = nt.ReceivedTime;
+                }
+                notetItem.RecipientReassignmentProhibited = nt.RecipientReassignmentProhibited;
+                if (nt.ReminderSet)
+                {
+                    notetItem.ReminderOverrideDefault = nt.ReminderOverrideDefault;
+                    notetItem.ReminderPlaySound = nt.ReminderPlaySound;
+                    notetItem.ReminderSet = nt.ReminderSet;
+                    notetItem.ReminderSoundFile = nt.ReminderSoundFile;
+                    if (nt.ReminderTime != DateTime.MinValue && nt.ReminderTime != DateTime.MaxValue)
+                    {
+                        notetItem.ReminderTime = nt.ReminderTime;
+                    }
+                }
+                if (!string.IsNullOrEmpty(nt.RTFBody))
+                {
+                    notetItem.RTFBody = nt.RTFBody;
+                }
+                notetItem.SenderEmailAddress = nt.SenderEmailAddress;
+                notetItem.SenderEmailType = nt.SenderEmailType;
+                notetItem.SenderEntryID = nt.SenderEntryID;
+                notetItem.SenderName = nt.SenderName;
+                notetItem.Sensitivity = nt.Sensitivity;
+                notetItem.Sent = nt.Sent;
+                if (nt.SentOn != DateTime.MaxValue && nt.SentOn != DateTime.MinValue)
+                {
+                    notetItem.SentOn = nt.SentOn;
+                }
+                notetItem.SentOnBehalfOfEmailAddress = nt.SentOnBehalfOfEmailAddress;
+                notetItem.SentOnBehalfOfEmailType = nt.SentOnBehalfOfEmailType;
+                notetItem.SentOnBehalfOfEntryID = nt.SentOnBehalfOfEntryID;
+                notetItem.SentOnBehalfOfName = nt.SentOnBehalfOfName;
+                notetItem.Top = nt.Top;
+                notetItem.MessageClass = "IPM.StickyNote";
+                notetItem.To = nt.To;
+                notetItem.UnRead = nt.UnRead;
+                notetItem.VotingOptions = nt.VotingOptions;
+                notetItem.VotingResponse = nt.VotingResponse;
+            }
+            catch (Exception objEx)
+            {
+                m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
+                return false;
             }
             return true;
         }

@@ -365,156 +365,7 @@ namespace PSTWriter
                     {
                         journalMI = (RDOJournalItem)folder.Items.Add(rdoItemType.olJournalItem);
 
-                        #region Properties
-                        journalMI.AlternateRecipientAllowed = l_journalItem.AlternateRecipientAllowed;
-                        journalMI.AutoForwarded = l_journalItem.AutoForwarded;
-                        journalMI.BCC = l_journalItem.BCC;
-                        journalMI.BillingInformation = l_journalItem.BillingInformation;
-
-                        if (!String.IsNullOrEmpty(l_journalItem.Body))
-                        {
-                            journalMI.Body = l_journalItem.Body;
-                        }
-
-                        journalMI.BodyFormat = l_journalItem.BodyFormat;
-
-                        try
-                        {
-                            journalMI.Categories = l_journalItem.Categories;
-                        }
-                        catch (Exception ex)
-                        {
-                            m_objLogFile.LogError(CLASS_NAME, FTITLE, "error in setting categories", ex);
-                        }
-                        journalMI.CC = l_journalItem.CC;
-
-                        journalMI.Companies = l_journalItem.Companies;
-                        journalMI.ConversationTopic = l_journalItem.ConversationTopic;
-
-                        if (l_journalItem.DeferredDeliveryTime != DateTime.MinValue && l_journalItem.DeferredDeliveryTime != DateTime.MaxValue)
-                        {
-                            journalMI.DeferredDeliveryTime = l_journalItem.DeferredDeliveryTime;
-                        }
-
-                        journalMI.DeleteAfterSubmit = l_journalItem.DeleteAfterSubmit;
-                        journalMI.DocPosted = l_journalItem.DocPosted;
-                        journalMI.DocPrinted = l_journalItem.DocPrinted;
-                        journalMI.DocRouted = l_journalItem.DocRouted;
-                        journalMI.DocSaved = l_journalItem.DocSaved;
-                        journalMI.DownloadPictures = l_journalItem.DownloadPictures;
-
-                        if (l_journalItem.End != DateTime.MinValue && l_journalItem.End != DateTime.MaxValue)
-                        {
-                            journalMI.End = l_journalItem.End;
-                        }
-
-                        if (l_journalItem.ExpiryTime != DateTime.MinValue && l_journalItem.ExpiryTime != DateTime.MaxValue)
-                        {
-                            journalMI.ExpiryTime = l_journalItem.ExpiryTime;
-                        }
-
-                        if (l_journalItem.FlagDueBy != DateTime.MinValue && l_journalItem.FlagDueBy != DateTime.MaxValue)
-                        {
-                            journalMI.FlagDueBy = l_journalItem.FlagDueBy;
-                        }
-
-                        journalMI.FlagIcon = l_journalItem.FlagIcon;
-
-                        l_journalItem.FlagRequest = l_journalItem.FlagRequest;
-                        journalMI.FlagStatus = l_journalItem.FlagStatus;
-                        journalMI.HidePaperClip = l_journalItem.HidePaperClip;
-
-                        if (!string.IsNullOrEmpty(l_journalItem.HTMLBody))
-                        {
-                            journalMI.HTMLBody = l_journalItem.HTMLBody;
-                        }
-
-                        journalMI.Importance = l_journalItem.Importance;
-                        journalMI.InternetCodepage = l_journalItem.InternetCodepage;
-                        journalMI.MessageClass = "IPM.Activity";
-                        journalMI.Mileage = l_journalItem.Mileage;
-                        journalMI.NoAging = l_journalItem.NoAging;
-                        journalMI.OriginatorDeliveryReportRequested = l_journalItem.OriginatorDeliveryReportRequested;
-                        journalMI.ReadReceiptRequested = l_journalItem.ReadReceiptRequested;
-                        journalMI.ReceivedByEntryID = l_journalItem.ReceivedByEntryID;
-                        journalMI.ReceivedByName = l_journalItem.ReceivedByName;
-                        journalMI.ReceivedOnBehalfOfEntryID = l_journalItem.ReceivedOnBehalfOfEntryID;
-                        journalMI.ReceivedOnBehalfOfName = l_journalItem.ReceivedOnBehalfOfName;
-
-                        if (l_journalItem.ReceivedTime != DateTime.MinValue && l_journalItem.ReceivedTime != DateTime.MaxValue)
-                        {
-                            journalMI.ReceivedTime = l_journalItem.ReceivedTime;
-                        }
-
-                        journalMI.RecipientReassignmentProhibited = l_journalItem.RecipientReassignmentProhibited;
-
-                        if (l_journalItem.ReminderSet == true)
-                        {
-                            journalMI.ReminderOverrideDefault = l_journalItem.ReminderOverrideDefault;
-                            journalMI.ReminderPlaySound = l_journalItem.ReminderPlaySound;
-                            journalMI.ReminderSet = l_journalItem.ReminderSet;
-                            journalMI.ReminderSoundFile = l_journalItem.ReminderSoundFile;
-
-                            if (l_journalItem.ReminderTime != DateTime.MaxValue && l_journalItem.ReminderTime != DateTime.MinValue)
-                            {
-                                journalMI.ReminderTime = l_journalItem.ReminderTime;
-                            }
-                        }
-
-                        if (!string.IsNullOrEmpty(l_journalItem.RTFBody))
-                        {
-                            journalMI.RTFBody = l_journalItem.RTFBody;
-                        }
-
-                        journalMI.SenderEmailAddress = l_journalItem.SenderEmailAddress;
-                        journalMI.SenderEmailType = l_journalItem.SenderEmailType;
-                        journalMI.SenderEntryID = l_journalItem.SenderEntryID;
-                        journalMI.SenderName = l_journalItem.SenderName;
-                        journalMI.Sensitivity = l_journalItem.Sensitivity;
-
-                        if (l_journalItem.SentOn != DateTime.MinValue && l_journalItem.SentOn != DateTime.MaxValue)
-                        {
-                            journalMI.SentOn = l_journalItem.SentOn;
-                        }
-
-                        journalMI.SentOnBehalfOfEmailAddress = l_journalItem.SentOnBehalfOfEmailAddress;
-                        journalMI.SentOnBehalfOfEmailType = l_journalItem.SentOnBehalfOfEmailType;
-                        journalMI.SentOnBehalfOfEntryID = l_journalItem.SentOnBehalfOfEntryID;
-                        journalMI.SentOnBehalfOfName = l_journalItem.SentOnBehalfOfName;
-
-                        if (l_journalItem.Start != DateTime.MinValue && l_journalItem.Start != DateTime.MaxValue)
-                        {
-                            journalMI.Start = l_journalItem.Start;
-                        }
-
-                        journalMI.Subject = l_journalItem.Subject;
-                        journalMI.To = l_journalItem.To;
-
-                        try
-                        {
-                            if (l_journalItem.Type != null)
-                            {
-                                journalMI.Type = l_journalItem.Type;
-                            }
-                            else if (l_journalItem.EntryID != null)
-                            {
-                                journalMI.Type = l_journalItem.EntryID;
-                            }
-                        }
-                        catch (Exception ex)
-                        {
-                            m_objLogFile.LogError(CLASS_NAME, FTITLE, " Exception while setting type :" + ex);
-                        }
-                        journalMI.UnRead = l_journalItem.UnRead;
-                        journalMI.VotingOptions = l_journalItem.VotingOptions;
-                        journalMI.VotingResponse = l_journalItem.VotingResponse;
-
-                        if (l_journalItem.Duration >= 0)
-                        {
-                            journalMI.Duration = l_journalItem.Duration;
-                        }
-
-                        #endregion
+                        JournalItemToRDOJrnl(l_journalItem, ref journalMI);
 
                         #region Attachments
 
@@ -574,6 +425,177 @@ namespace PSTWriter
                 #endregion
             }
 
+            return true;
+        }
+
+        /// <summary>
+        /// Copies the properties of a journal item onto Redemption's RDOJournalItem
+        /// </summary>
+        /// <param name="l_journalItem">Journal item holding the source data</param>
+        /// <param name="journalMI">RDOJournalItem that needs to be filled in</param>
+        /// <returns>True if operation successful</returns>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool JournalItemToRDOJrnl(JournalItem l_journalItem, ref RDOJournalItem journalMI)
+        {
+            string FTITLE = "JournalItemToRDOJrnl";
+            try
+            {
+                #region Properties
+                journalMI.AlternateRecipientAllowed = l_journalItem.AlternateRecipientAllowed;
+                journalMI.AutoForwarded = l_journalItem.AutoForwarded;
+                journalMI.BCC = l_journalItem.BCC;
+                journalMI.BillingInformation = l_journalItem.BillingInformation;
+
+                if (!String.IsNullOrEmpty(l_journalItem.Body))
+                {
+                    journalMI.Body = l_journalItem.Body;
+                }
+
+                journalMI.BodyFormat = l_journalItem.BodyFormat;
+
+                try
+                {
+                    journalMI.Categories = l_journalItem.Categories;
+                }
+                catch (Exception ex)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, FTITLE, "error in setting categories", ex);
+                }
+                journalMI.CC = l_journalItem.CC;
+
+                journalMI.Companies = l_journalItem.Companies;
+                journalMI.ConversationTopic = l_journalItem.ConversationTopic;
+
+                if (l_journalItem.DeferredDeliveryTime != DateTime.MinValue && l_journalItem.DeferredDeliveryTime != DateTime.MaxValue)
+                {
+                    journalMI.DeferredDeliveryTime = l_journalItem.DeferredDeliveryTime;
+                }
+
+                journalMI.DeleteAfterSubmit = l_journalItem.DeleteAfterSubmit;
+                journalMI.DocPosted = l_journalItem.DocPosted;
+                journalMI.DocPrinted = l_journalItem.DocPrinted;
+                journalMI.DocRouted = l_journalItem.DocRouted;
+                journalMI.DocSaved = l_journalItem.DocSaved;
+                journalMI.DownloadPictures = l_journalItem.DownloadPictures;
+
+                if (l_journalItem.End != DateTime.MinValue && l_journalItem.End != DateTime.MaxValue)
+                {
+                    journalMI.End = l_journalItem.End;
+                }
+
+                if (l_journalItem.ExpiryTime != DateTime.MinValue && l_journalItem.ExpiryTime != DateTime.MaxValue)
+                {
+                    journalMI.ExpiryTime = l_journalItem.ExpiryTime;
+                }
+
+                if (l_journalItem.FlagDueBy != DateTime.MinValue && l_journalItem.FlagDueBy != DateTime.MaxValue)
+                {
+                    journalMI.FlagDueBy = l_journalItem.FlagDueBy;
+                }
+
+                journalMI.FlagIcon = l_journalItem.FlagIcon;
+
+                journalMI.FlagRequest = l_journalItem.FlagRequest;
+                journalMI.FlagStatus = l_journalItem.FlagStatus;
+                journalMI.HidePaperClip = l_journalItem.HidePaperClip;
+
+                if (!string.IsNullOrEmpty(l_journalItem.HTMLBody))
+                {
+                    journalMI.HTMLBody = l_journalItem.HTMLBody;
+                }
+
+                journalMI.Importance = l_journalItem.Importance;
+                journalMI.InternetCodepage = l_journalItem.InternetCodepage;
+                journalMI.MessageClass = "IPM.Activity";
+                journalMI.Mileage = l_journalItem.Mileage;
+                journalMI.NoAging = l_journalItem.NoAging;
+                journalMI.OriginatorDeliveryReportRequested = l_journalItem.OriginatorDeliveryReportRequested;
+                journalMI.ReadReceiptRequested = l_journalItem.ReadReceiptRequested;
+                journalMI.ReceivedByEntryID = l_journalItem.ReceivedByEntryID;
+                journalMI.ReceivedByName = l_journalItem.ReceivedByName;
+                journalMI.ReceivedOnBehalfOfEntryID = l_journalItem.ReceivedOnBehalfOfEntryID;
+                journalMI.ReceivedOnBehalfOfName = l_journalItem.ReceivedOnBehalfOfName;
+
+                if (l_journalItem.ReceivedTime != DateTime.MinValue && l_journalItem.ReceivedTime != DateTime.MaxValue)
+                {
+                    journalMI.ReceivedTime = l_journalItem.ReceivedTime;
+                }
+
+                journalMI.RecipientReassignmentProhibited = l_journalItem.RecipientReassignmentProhibited;
+
+                if (l_journalItem.ReminderSet == true)
+                {
+                    journalMI.ReminderOverrideDefault = l_journalItem.ReminderOverrideDefault;
+                    journalMI.ReminderPlaySound = l_journalItem.ReminderPlaySound;
+                    journalMI.ReminderSet = l_journalItem.ReminderSet;
+                    journalMI.ReminderSoundFile = l_journalItem.ReminderSoundFile;
+
+                    if (l_journalItem.ReminderTime != DateTime.MaxValue && l_journalItem.ReminderTime != DateTime.MinValue)
+                    {
+                        journalMI.ReminderTime = l_journalItem.ReminderTime;
+                    }
+                }
+
+                if (!string.IsNullOrEmpty(l_journalItem.RTFBody))
+                {
+                    journalMI.RTFBody = l_journalItem.RTFBody;
+                }
+
+                journalMI.SenderEmailAddress = l_journalItem.SenderEmailAddress;
+                journalMI.SenderEmailType = l_journalItem.SenderEmailType;
+                journalMI.SenderEntryID = l_journalItem.SenderEntryID;
+                journalMI.SenderName = l_journalItem.SenderName;
+                journalMI.Sensitivity = l_journalItem.Sensitivity;
+
+                if (l_journalItem.SentOn != DateTime.MinValue && l_journalItem.SentOn != DateTime.MaxValue)
+                {
+                    journalMI.SentOn = l_journalItem.SentOn;
+                }
+
+                journalMI.SentOnBehalfOfEmailAddress = l_journalItem.SentOnBehalfOfEmailAddress;
+                journalMI.SentOnBehalfOfEmailType = l_journalItem.SentOnBehalfOfEmailType;
+                journalMI.SentOnBehalfOfEntryID = l_journalItem.SentOnBehalfOfEntryID;
+                journalMI.SentOnBehalfOfName = l_journalItem.SentOnBehalfOfName;
+
+                if (l_journalItem.Start != DateTime.MinValue && l_journalItem.Start != DateTime.MaxValue)
+                {
+                    journalMI.Start = l_journalItem.Start;
+                }
+
+                journalMI.Subject = l_journalItem.Subject;
+                journalMI.To = l_journalItem.To;
+
+                try
+                {
+                    if (l_journalItem.Type != null)
+                    {
+                        journalMI.Type = l_journalItem.Type;
+                    }
+                    else if (l_journalItem.EntryID != null)
+                    {
+                        journalMI.Type = l_journalItem.EntryID;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, FTITLE, " Exception while setting type :" + ex);
+                }
+                journalMI.UnRead = l_journalItem.UnRead;
+                journalMI.VotingOptions = l_journalItem.VotingOptions;
+                journalMI.VotingResponse = l_journalItem.VotingResponse;
+
+                if (l_journalItem.Duration >= 0)
+                {
+                    journalMI.Duration = l_journalItem.Duration;
+                }
+
+                #endregion
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, FTITLE, " Exception while setting property :" + ex);
+                return false;
+            }
             return true;
         }
 

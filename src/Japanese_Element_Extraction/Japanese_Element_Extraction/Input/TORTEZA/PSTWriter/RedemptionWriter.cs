@@ -8,13 +8,142 @@ namespace PSTWriter
     using Redemption;
     using TORTEZA.SysMessagingItems;
     #endregion
-    public class RedemptionWriter : PSTWriter
+    public partial class RedemptionWriter : PSTWriter
     {
 
-        private const string CLASS_NAME = "RedemptionWriter";
-        public static Logger.ExceptionLogger m_objLogFile;
-        public string m_pstFileName;
         #region Private Methods
+
+        /// <summary>
+        /// To set properties of AppointmentItem on RDOAppointmentItem
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private bool AppointmentItemToRDOAppt(AppointmentItem objMessagingItem, ref RDOAppointmentItem objCurRecMsg)
+        {
+            string METHOD_NAME = "AppointmentItemToRDOAppt";
+            try
+            {
+                objCurRecMsg.MessageClass = "IPM.Appointment";
+                objCurRecMsg.AlternateRecipientAllowed = objMessagingItem.AlternateRecipientAllowed;
+                objCurRecMsg.AutoForwarded = objMessagingItem.AutoForwarded;
+                objCurRecMsg.BCC = objMessagingItem.BCC;
+                objCurRecMsg.BillingInformation = objMessagingItem.BillingInformation;
+
+                if (objMessagingItem.Body != null)
+                    objCurRecMsg.Body = objMessagingItem.Body;
+                objCurRecMsg.BodyFormat = objMessagingItem.BodyFormat;
+                objCurRecMsg.BusyStatus = (rdoBusyStatus)objMessagingItem.BusyStatus;
+                try
+                {
+                    objCurRecMsg.Categories = objMessagingItem.Categories;
+                }
+                catch (System.Exception eCat)
+                {
+                    m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "error in setting categories", eCat);
+
+                }
+                objCurRecMsg.CC = objMessagingItem.CC;
+                objCurRecMsg.Companies = objMessagingItem.Companies;
+                objCurRecMsg.ConferenceServerAllowExternal = objMessagingItem.ConferenceServerAllowExternal;
+                objCurRecMsg.ConferenceServerPassword = objMessagingItem.ConferenceServerPassword;
+                objCurRecMsg.ConversationTopic = objMessagingItem.ConversationTopic;
+                if (objMessagingItem.DeferredDeliveryTime != DateTime.MaxValue && objMessagingItem.DeferredDeliveryTime != DateTime.MinValue)
+                    objCurRecMsg.DeferredDeliveryTime = objMessagingItem.DeferredDeliveryTime;
+                objCurRecMsg.DeleteAfterSubmit = objMessagingItem.DeleteAfterSubmit;
+                objCurRecMsg.DownloadPictures = objMessagingItem.DownloadPictures;
+                if (objMessagingItem.EndInEndTimeZone != DateTime.MinValue && objMessagingItem.EndInEndTimeZone != DateTime.MaxValue)
+                    objCurRecMsg.EndInEndTimeZone = objMessagingItem.EndInEndTimeZone;
+                if (objMessagingItem.EndUTC != DateTime.MinValue && objMessagingItem.EndUTC != DateTime.MaxValue)
+                    objCurRecMsg.EndUTC = objMessagingItem.EndUTC;
+                if (objMessagingItem.FlagDueBy != DateTime.MinValue && objMessagingItem.FlagDueBy != DateTime.MaxValue)
+                    objCurRecMsg.FlagDueBy = objMessagingItem.FlagDueBy;
+                objCurRecMsg.FlagIcon = objMessagingItem.FlagIcon;
+                objCurRecMsg.FlagRequest = objMessagingItem.FlagRequest;
+                objCurRecMsg.FlagStatus = objMessagingItem.FlagStatus;
+                objCurRecMsg.GlobalAppointmentID = objMessagingItem.GlobalAppointmentID;
+                objCurRecMsg.HidePaperClip = objMessagingItem.HidePaperClip;
+                if (objMessagingItem.HTMLBody != null)
+                    objCurRecMsg.HTMLBody = objMessagingItem.HTMLBody;
+                if (objMessagingItem.Importance >= 0 && objMessagingItem.Importance <= 2)
+                    objCurRecMsg.Importance = objMessagingItem.Importance;
+                objCurRecMsg.InternetCodepage = objMessagingItem.InternetCodepage;
+                objCurRecMsg.IsOnlineMeeting = objMessagingItem.IsOnlineMeeting;
+                objCurRecMsg.Location = objMessagingItem.Location;
+                objCurRecMsg.MeetingStatus = (rdoMeetingStatus)objMessagingItem.MeetingStatus;
+                objCurRecMsg.MeetingWorkspaceURL = objMessagingItem.MeetingWorkspaceURL;
+                objCurRecMsg.Mileage = objMessagingItem.Mileage;
+                objCurRecMsg.NetMeetingAutoStart = objMessagingItem.NetMeetingAutoStart;
+                objCurRecMsg.NetMeetingDocPathName = objMessagingItem.NetMeetingDocPathName;
+                objCurRecMsg.NetMeetingOrganizerAlias = objMessagingItem.NetMeetingOrganizerAlias;
+                objCurRecMsg.NetMeetingServer = objMessagingItem.NetMeetingServer;
+                objCurRecMsg.NetMeetingType = (rdoNetMeetingType)objMessagingItem.NetMeetingType;
+                objCurRecMsg.NetShowURL = objMessagingItem.NetShowURL;
+                objCurRecMsg.NoAging = objMessagingItem.NoAging;
+                objCurRecMsg.OptionalAttendees = objMessagingItem.OptionalAttendees;
+                objCurRecMsg.OriginatorDeliveryReportRequested = objMessagingItem.OriginatorDeliveryReportRequested;
+                objCurRecMsg.ReadReceiptRequested = objMessagingItem.ReadReceiptRequested;
+                objCurRecMsg.ReceivedByEntryID = objMessagingItem.ReceivedByEntryID;
+                objCurRecMsg.ReceivedByName = objMessagingItem.ReceivedByName;
+                objCurRecMsg.ReceivedOnBehalfOfEntryID = objMessagingItem.ReceivedOnBehalfOfEntryID;
+                objCurRecMsg.ReceivedOnBehalfOfName = objMessagingItem.ReceivedOnBehalfOfName;
+
+                if (objMessagingItem.ReceivedTime != DateTime.MinValue && objMessagingItem.ReceivedTime != DateTime.MaxValue)
+                    objCurRecMsg.ReceivedTime = objMessagingItem.ReceivedTime;
+                objCurRecMsg.RecipientReassignmentProhibited = objMessagingItem.RecipientReassignmentProhibited;
+
+
+                if (objMessagingItem.ReminderSet == true)
+                {
+                    objCurRecMsg.ReminderMinutesBeforeStart = objMessagingItem.ReminderMinutesBeforeStart;
+                    objCurRecMsg.ReminderOverrideDefault = objMessagingItem.ReminderOverrideDefault;
+                    objCurRecMsg.ReminderPlaySound = objMessagingItem.ReminderPlaySound;
+                    objCurRecMsg.ReminderSet = objMessagingItem.ReminderSet;
+                    objCurRecMsg.ReminderSoundFile = objMessagingItem.ReminderSoundFile;
+                    if (objMessagingItem.ReminderTime != DateTime.MinValue && objMessagingItem.ReminderTime != DateTime.MaxValue)
+                        objCurRecMsg.ReminderMinutesBeforeStart = objMessagingItem.ReminderMinutesBeforeStart;
+                }
+                if (objMessagingItem.ReplyTime != DateTime.MinValue && objMessagingItem.ReplyTime != DateTime.MaxValue)
+                    objCurRecMsg.ReplyTime = objMessagingItem.ReplyTime;
+                objCurRecMsg.RequiredAttendees = objMessagingItem.RequiredAttendees;
+                objCurRecMsg.Resources = objMessagingItem.Resources;
+                objCurRecMsg.ResponseRequested = objMessagingItem.ResponseRequested;
+                if (objMessagingItem.RTFBody != null)
+                    objCurRecMsg.RTFBody = objMessagingItem.RTFBody;
+                objCurRecMsg.SendAsICal = objMessagingItem.SendAsICal;
+                objCurRecMsg.SenderEmailAddress = objMessagingItem.SenderEmailAddress;
+                objCurRecMsg.SenderEmailType = objMessagingItem.SenderEmailType;
+                objCurRecMsg.SenderEntryID = objMessagingItem.SenderEntryID;
+                objCurRecMsg.SenderName = objMessagingItem.SenderName;
+                objCurRecMsg.Sensitivity = objMessagingItem.Sensitivity;
+                if (objMessagingItem.SentOn != DateTime.MinValue && objMessagingItem.SentOn != DateTime.MaxValue)
+                    objCurRecMsg.SentOn = objMessagingItem.SentOn;
+                objCurRecMsg.SentOnBehalfOfEmailAddress = objMessagingItem.SentOnBehalfOfEmailAddress;
+                objCurRecMsg.SentOnBehalfOfEmailType = objMessagingItem.SentOnBehalfOfEmailType;
+                objCurRecMsg.SentOnBehalfOfEntryID = objMessagingItem.SentOnBehalfOfEntryID;
+                objCurRecMsg.SentOnBehalfOfName = objMessagingItem.SentOnBehalfOfName;
+                if (objMessagingItem.StartInStartTimeZone != DateTime.MinValue && objMessagingItem.StartInStartTimeZone != DateTime.MaxValue)
+                    objCurRecMsg.StartInStartTimeZone = objMessagingItem.StartInStartTimeZone;
+                if (objMessagingItem.StartUTC != DateTime.MinValue && objMessagingItem.StartUTC != DateTime.MaxValue)
+                    objCurRecMsg.StartUTC = objMessagingItem.StartUTC;
+                if (objMessagingItem.Start != DateTime.MinValue && objMessagingItem.Start != DateTime.MaxValue)
+                    objCurRecMsg.Start = objMessagingItem.Start;
+                if (objMessagingItem.End != DateTime.MinValue && objMessagingItem.End != DateTime.MaxValue)
+                    objCurRecMsg.End = objMessagingItem.End;
+                objCurRecMsg.Duration = objCurRecMsg.Duration;
+                objCurRecMsg.AllDayEvent = objMessagingItem.AllDayEvent;
+                objCurRecMsg.Subject = objMessagingItem.Subject;
+                objCurRecMsg.To = objMessagingItem.To;
+                objCurRecMsg.UnRead = objMessagingItem.UnRead;
+                objCurRecMsg.VotingOptions = objMessagingItem.VotingOptions;
+                objCurRecMsg.VotingResponse = objMessagingItem.VotingResponse;
+            }
+            catch (System.Exception ex)
+            {
+                m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, " Exception : in Propert assigning" + ex);
+                return false;
+            }
+            return true;
+        }
+
 
         /// <summary>
         /// To set properties for AppointmentItem
@@ -34,126 +163,7 @@ namespace PSTWriter
 
                 objCurRecMsg = (RDOAppointmentItem)objRdoFolder.Items.Add(Redemption.rdoItemType.olAppointmentItem);
 
-                try
-                {
-                    objCurRecMsg.MessageClass = "IPM.Appointment";
-                    objCurRecMsg.AlternateRecipientAllowed = objMessagingItem.AlternateRecipientAllowed;
-                    objCurRecMsg.AutoForwarded = objMessagingItem.AutoForwarded;
-                    objCurRecMsg.BCC = objMessagingItem.BCC;
-                    objCurRecMsg.BillingInformation = objMessagingItem.BillingInformation;
-
-                    if (objMessagingItem.Body != null)
-                        objCurRecMsg.Body = objMessagingItem.Body;
-                    objCurRecMsg.BodyFormat = objMessagingItem.BodyFormat;
-                    objCurRecMsg.BusyStatus = (rdoBusyStatus)objMessagingItem.BusyStatus;
-                    try
-                    {
-                        objCurRecMsg.Categories = objMessagingItem.Categories;
-                    }
-                    catch (System.Exception eCat)
-                    {
-                        m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "error in setting categories", eCat);
-
-                    }
-                    objCurRecMsg.CC = objMessagingItem.CC;
-                    objCurRecMsg.Companies = objMessagingItem.Companies;
-                    objCurRecMsg.ConferenceServerAllowExternal = objMessagingItem.ConferenceServerAllowExternal;
-                    objCurRecMsg.ConferenceServerPassword = objMessagingItem.ConferenceServerPassword;
-                    objCurRecMsg.ConversationTopic = objMessagingItem.ConversationTopic;
-                    if (objMessagingItem.DeferredDeliveryTime != DateTime.MaxValue && objMessagingItem.DeferredDeliveryTime != DateTime.MinValue)
-                        objCurRecMsg.DeferredDeliveryTime = objMessagingItem.DeferredDeliveryTime;
-                    objCurRecMsg.DeleteAfterSubmit = objMessagingItem.DeleteAfterSubmit;
-                    objCurRecMsg.DownloadPictures = objMessagingItem.DownloadPictures;
-                    if (objMessagingItem.EndInEndTimeZone != DateTime.MinValue && objMessagingItem.EndInEndTimeZone != DateTime.MaxValue)
-                        objCurRecMsg.EndInEndTimeZone = objMessagingItem.EndInEndTimeZone;
-                    if (objMessagingItem.EndUTC != DateTime.MinValue && objMessagingItem.EndUTC != DateTime.MaxValue)
-                        objCurRecMsg.EndUTC = objMessagingItem.EndUTC;
-                    if (objMessagingItem.FlagDueBy != DateTime.MinValue && objMessagingItem.FlagDueBy != DateTime.MaxValue)
-                        objCurRecMsg.FlagDueBy = objMessagingItem.FlagDueBy;
-                    objCurRecMsg.FlagIcon = objMessagingItem.FlagIcon;
-                    objMessagingItem.FlagRequest = objMessagingItem.FlagRequest;
-                    objCurRecMsg.FlagStatus = objMessagingItem.FlagStatus;
-                    objCurRecMsg.GlobalAppointmentID = objMessagingItem.GlobalAppointmentID;
-                    objCurRecMsg.HidePaperClip = objMessagingItem.HidePaperClip;
-                    if (objMessagingItem.HTMLBody != null)
-                        objCurRecMsg.HTMLBody = objMessagingItem.HTMLBody;
-                    if (objMessagingItem.Importance >= 0 && objMessagingItem.Importance <= 2)
-                        objCurRecMsg.Importance = objMessagingItem.Importance;
-                    objCurRecMsg.InternetCodepage = objMessagingItem.InternetCodepage;
-                    objCurRecMsg.IsOnlineMeeting = objMessagingItem.IsOnlineMeeting;
-                    objCurRecMsg.Location = objMessagingItem.Location;
-                    objCurRecMsg.MeetingStatus = (rdoMeetingStatus)objMessagingItem.MeetingStatus;
-                    objCurRecMsg.MeetingWorkspaceURL = objMessagingItem.MeetingWorkspaceURL;
-                    objCurRecMsg.Mileage = objMessagingItem.Mileage;
-                    objCurRecMsg.NetMeetingAutoStart = objMessagingItem.NetMeetingAutoStart;
-                    objCurRecMsg.NetMeetingDocPathName = objMessagingItem.NetMeetingDocPathName;
-                    objCurRecMsg.NetMeetingOrganizerAlias = objMessagingItem.NetMeetingOrganizerAlias;
-                    objCurRecMsg.NetMeetingServer = objMessagingItem.NetMeetingServer;
-                    objCurRecMsg.NetMeetingType = (rdoNetMeetingType)objMessagingItem.NetMeetingType;
-                    objCurRecMsg.NetShowURL = objMessagingItem.NetShowURL;
-                    objCurRecMsg.NoAging = objMessagingItem.NoAging;
-                    objCurRecMsg.OptionalAttendees = objMessagingItem.OptionalAttendees;
-                    objCurRecMsg.OriginatorDeliveryReportRequested = objMessagingItem.OriginatorDeliveryReportRequested;
-                    objCurRecMsg.ReadReceiptRequested = objMessagingItem.ReadReceiptRequested;
-                    objCurRecMsg.ReceivedByEntryID = objMessagingItem.ReceivedByEntryID;
-                    objCurRecMsg.ReceivedByName = objMessagingItem.ReceivedByName;
-                    objCurRecMsg.ReceivedOnBehalfOfEntryID = objMessagingItem.ReceivedOnBehalfOfEntryID;
-                    objCurRecMsg.ReceivedOnBehalfOfName = objMessagingItem.ReceivedOnBehalfOfName;
-
-                    if (objMessagingItem.ReceivedTime != DateTime.MinValue && objMessagingItem.ReceivedTime != DateTime.MaxValue)
-                        objCurRecMsg.ReceivedTime = objMessagingItem.ReceivedTime;
-                    objCurRecMsg.RecipientReassignmentProhibited = objMessagingItem.RecipientReassignmentProhibited;
-
-
-                    if (objMessagingItem.ReminderSet == true)
-                    {
-                        objCurRecMsg.ReminderMinutesBeforeStart = objMessagingItem.ReminderMinutesBeforeStart;
-                        objCurRecMsg.ReminderOverrideDefault = objMessagingItem.ReminderOverrideDefault;
-                        objCurRecMsg.ReminderPlaySound = objMessagingItem.ReminderPlaySound;
-                        objCurRecMsg.ReminderSet = objMessagingItem.ReminderSet;
-                        objCurRecMsg.ReminderSoundFile = objMessagingItem.ReminderSoundFile;
-                        if (objMessagingItem.ReminderTime != DateTime.MinValue && objMessagingItem.ReminderTime != DateTime.MaxValue)
-                            objCurRecMsg.ReminderMinutesBeforeStart = objMessagingItem.ReminderMinutesBeforeStart;
-                    }
-                    if (objMessagingItem.ReplyTime != DateTime.MinValue && objMessagingItem.ReplyTime != DateTime.MaxValue)
-                        objCurRecMsg.ReplyTime = objMessagingItem.ReplyTime;
-                    objCurRecMsg.RequiredAttendees = objMessagingItem.RequiredAttendees;
-                    objCurRecMsg.Resources = objMessagingItem.Resources;
-                    objCurRecMsg.ResponseRequested = objMessagingItem.ResponseRequested;
-                    if (objMessagingItem.RTFBody != null)
-                        objCurRecMsg.RTFBody = objMessagingItem.RTFBody;
-                    objCurRecMsg.SendAsICal = objMessagingItem.SendAsICal;
-                    objCurRecMsg.SenderEmailAddress = objMessagingItem.SenderEmailAddress;
-                    objCurRecMsg.SenderEmailType = objMessagingItem.SenderEmailType;
-                    objCurRecMsg.SenderEntryID = objMessagingItem.SenderEntryID;
-                    objCurRecMsg.SenderName = objMessagingItem.SenderName;
-                    objCurRecMsg.Sensitivity = objMessagingItem.Sensitivity;
-                    if (objMessagingItem.SentOn != DateTime.MinValue && objMessagingItem.SentOn != DateTime.MaxValue)
-                        objCurRecMsg.SentOn = objMessagingItem.SentOn;
-                    objCurRecMsg.SentOnBehalfOfEmailAddress = objMessagingItem.SentOnBehalfOfEmailAddress;
-                    objCurRecMsg.SentOnBehalfOfEmailType = objMessagingItem.SentOnBehalfOfEmailType;
-                    objCurRecMsg.SentOnBehalfOfEntryID = objMessagingItem.SentOnBehalfOfEntryID;
-                    objCurRecMsg.SentOnBehalfOfName = objMessagingItem.SentOnBehalfOfName;
-                    if (objMessagingItem.StartInStartTimeZone != DateTime.MinValue && objMessagingItem.StartInStartTimeZone != DateTime.MaxValue)
-                        objCurRecMsg.StartInStartTimeZone = objMessagingItem.StartInStartTimeZone;
-                    if (objMessagingItem.StartUTC != DateTime.MinValue && objMessagingItem.StartUTC != DateTime.MaxValue)
-                        objCurRecMsg.StartUTC = objMessagingItem.StartUTC;
-                    if (objMessagingItem.Start != DateTime.MinValue && objMessagingItem.Start != DateTime.MaxValue)
-                        objCurRecMsg.Start = objMessagingItem.Start;
-                    if (objMessagingItem.End != DateTime.MinValue && objMessagingItem.End != DateTime.MaxValue)
-                        objCurRecMsg.End = objMessagingItem.End;
-                    objCurRecMsg.Duration = objCurRecMsg.Duration;
-                    objCurRecMsg.AllDayEvent = objMessagingItem.AllDayEvent;
-                    objCurRecMsg.Subject = objMessagingItem.Subject;
-                    objCurRecMsg.To = objMessagingItem.To;
-                    objCurRecMsg.UnRead = objMessagingItem.UnRead;
-                    objCurRecMsg.VotingOptions = objMessagingItem.VotingOptions;
-                    objCurRecMsg.VotingResponse = objMessagingItem.VotingResponse;
-                }
-                catch (System.Exception ex)
-                {
-                    m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, " Exception : in Propert assigning" + ex);
-                }
+                AppointmentItemToRDOAppt(objMessagingItem, ref objCurRecMsg);
                 if (objMessagingItem.Attachments != null && objMessagingItem.Attachments.Count > 0)
                 {
                     RDOAttachment objRDOAttachment = null;
@@ -240,7 +250,7 @@ namespace PSTWriter
                     }
                     if (objRDOAttachment != null)
                     {
-                        Marshal.ReleaseComObject(objRDOAttachment);
+                        if (Marshal.IsComObject(objRDOAttachment)) Marshal.ReleaseComObject(objRDOAttachment);
                         objRDOAttachment = null;
                     }
                 }
