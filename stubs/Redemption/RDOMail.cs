@@ -25,7 +25,7 @@ namespace Redemption
         }
 
         /// <summary>
-        /// An element holding each public settable property of the source that is not its type's default, and the source's fields
+        /// An element holding each public settable property of the source that holds an enum or a value other than its type's default, and the source's fields
         /// </summary>
         internal static XElement Write(string name, object source)
         {
@@ -33,7 +33,7 @@ namespace Redemption
             foreach (PropertyInfo property in source.GetType().GetProperties())
             {
                 object value = property.GetSetMethod() != null ? property.GetValue(source) : null;
-                if (value != null && !(value.GetType().IsValueType && value.Equals(Activator.CreateInstance(value.GetType()))))
+                if (value != null && (value.GetType().IsEnum || !(value.GetType().IsValueType && value.Equals(Activator.CreateInstance(value.GetType())))))
                 {
                     element.Add(new XElement(property.Name, Text(value)));
                 }
