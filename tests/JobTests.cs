@@ -198,9 +198,14 @@ namespace PSTWriterTests
             parent.Attachments.Add(Embedded(new JournalItem { Subject = "Inner journal" }, "j"));
             parent.Attachments.Add(Embedded(new DistListItem { Subject = "Inner list", DLName = "Team" }, "d"));
 
-            Assert.True(Add(writer, "Inbox", parent));
+            AppointmentItem meeting = new AppointmentItem { Subject = "Meeting" };
+            meeting.Attachments.Add(Embedded(new TaskItem { Subject = "Prepare", Owner = "Ann" }, "p"));
 
-            XElement[] embedded = Items("Inbox").Single().Elements("attachment").Select(EmbeddedItem).ToArray();
+            Assert.True(Add(writer, "Inbox", parent));
+            Assert.True(Add(writer, "Inbox", meeting));
+
+            Assert.Equal("Ann", (string)EmbeddedItem(Item(Items("Inbox"), "Meeting").Element("attachment")).Element("Owner"));
+            XElement[] embedded = Item(Items("Inbox"), "Parent").Elements("attachment").Select(EmbeddedItem).ToArray();
             Assert.Equal(new[] { "RDOMail", "RDOContactItem", "RDOAppointmentItem", "RDONoteItem", "RDOTaskItem", "RDOJournalItem", "RDODistListItem" }, embedded.Select(item => (string)item.Attribute("kind")));
             Assert.Equal("Ann Lee", (string)embedded[1].Element("FullName"));
             Assert.Equal("2", (string)embedded[3].Element("Color"));
