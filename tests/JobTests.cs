@@ -70,6 +70,7 @@ namespace PSTWriterTests
 
             Assert.True(Add(writer, "Contacts", ann));
             Assert.True(Add(writer, "Contacts", new ContactItem { Subject = "Bob", CompanyName = "Acme" }));
+            Assert.False(Add(writer, "", new ContactItem { Subject = "Nowhere" }));
 
             XElement[] items = Items("Contacts");
             XElement contact = Item(items, "Ann");
@@ -264,6 +265,9 @@ namespace PSTWriterTests
             Assert.Equal("ann@example.com", (string)list.Element("member").Attribute("address"));
             Assert.Equal("team rules", Data(list.Element("attachment")));
             Assert.False(File.Exists(Path.Combine(m_dir, "Attach", "rules.txt")));
+            DistListItem broken = new DistListItem();
+            broken.Members.Add(null);
+            Assert.False(writer.DistListItemToRDODistLst(broken, ref target));
         }
 
         [Fact]

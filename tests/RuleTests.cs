@@ -16,14 +16,16 @@ namespace PSTWriterTests
     public class RuleTests : WriterTestBase
     {
         [Fact]
-        public void ATakenNameGetsTheNextNumber()
+        public void ATakenNameGetsTheNextNumberWhichIsTheFileMeasuredForTheSplit()
         {
-            Open();
-            Open();
+            Add(Open(), "Box", new NoteItem { Subject = "large", Body = new string('x', 20000) });
+            RedemptionWriter second = Open(maxSizeGB: 1);
             Open();
 
-            Assert.True(File.Exists(Pst("out(1).pst")));
+            Add(second, "Box", new NoteItem { Subject = "fits", Size = (1L << 30) - 10000 });
+
             Assert.True(File.Exists(Pst("out(2).pst")));
+            Assert.Equal("fits", (string)Items("Box", "out(1).pst").Single().Element("Subject"));
         }
 
         [Fact]
@@ -168,16 +170,20 @@ namespace PSTWriterTests
             Recurrence monthly = Starting(RecType.Monthly);
             monthly.MonthlyRecurrence = new MonthlyRecurrence { Occurrence = 6, NoEndDate = true };
             Recurrence nth = Starting(RecType.MonthlyNth);
-            nth.YearlyRecurrence = new YearlyRecurrence { Occurrence = 4 };
+            nth.MonthlyRecurrence = new MonthlyRecurrence { Occurrence = 4 };
+            Recurrence yearly = Starting(RecType.rtYearly);
+            yearly.YearlyRecurrence = new YearlyRecurrence { Occurrence = 5 };
 
             Add(writer, "Tasks", new TaskItem { Subject = "daily", IsRecurring = true, ObjectRecurrence = daily });
             Add(writer, "Tasks", new TaskItem { Subject = "monthly", IsRecurring = true, ObjectRecurrence = monthly });
             Add(writer, "Tasks", new TaskItem { Subject = "nth", IsRecurring = true, ObjectRecurrence = nth });
+            Add(writer, "Tasks", new TaskItem { Subject = "yearly", IsRecurring = true, ObjectRecurrence = yearly });
 
             XElement[] items = Items("Tasks");
             Assert.Equal(new[] { "olRecursDaily", "3", "2026-12-31T00:00:00.0000000" }, Pattern(Item(items, "daily"), "RecurrenceType", "Interval", "PatternEndDate"));
             Assert.Equal(new[] { "olRecursMonthly", "6", null }, Pattern(Item(items, "monthly"), "RecurrenceType", "Occurrences", "PatternEndDate"));
-            Assert.Equal(new[] { "olRecursYearly", "4" }, Pattern(Item(items, "nth"), "RecurrenceType", "Occurrences"));
+            Assert.Equal(new[] { "olRecursMonthNth", "4" }, Pattern(Item(items, "nth"), "RecurrenceType", "Occurrences"));
+            Assert.Equal(new[] { "olRecursYearly", "5" }, Pattern(Item(items, "yearly"), "RecurrenceType", "Occurrences"));
         }
 
         [Fact]
@@ -197,18 +203,38 @@ namespace PSTWriterTests
         }
 
         [Fact]
-        public void AttachmentFileNamesAreCleanedOfCharactersAFileCannotHold()
+        public void AFailureAfterASuccessInABatchIsReportedAsAFailure()
+        {
+            RedemptionWriter writer = Open();
+            NoteItem fine = new NoteItem { Subject = "fine" };
+
+            writer.AddFolderItems(Folder("Notes"), new GenericMessageItem[] { fine, null });
+            Assert.False(writer.AddFolderItems(Folder("Notes"), new[] { new CreateParams { objGenericMsgItem = fine }, new CreateParams() }));
+            Assert.False(writer.AddFolderItems(Folder(null), new[] { new CreateParams { objGenericMsgItem = fine } }));
+
+            Assert.Equal((2, 2), (m_succeeded.Count, m_failed.Count));
+        }
+
+        [Fact]
+        public void AttachmentFileNamesAreCleanedOfCharactersAFileCannotHoldAndAnEmptyOneFailsItsItem()
         {
             RedemptionWriter writer = Open();
             Mail mail = new Mail { Subject = "mail" };
             mail.Attachments.Add(FileAttachment("a/b.txt", "mail part"));
             JournalItem entry = new JournalItem { Subject = "entry" };
             entry.Attachments.Add(FileAttachment("c/d.txt", "journal part"));
+            Mail unnamedMail = new Mail { Subject = "unnamed mail" };
+            unnamedMail.Attachments.Add(FileAttachment("", "unnamed"));
+            JournalItem unnamedEntry = new JournalItem { Subject = "unnamed entry" };
+            unnamedEntry.Attachments.Add(FileAttachment("", "unnamed"));
 
             Add(writer, "Box", mail);
             Add(writer, "Box", entry);
+            Assert.False(Add(writer, "Box", unnamedMail));
+            Assert.False(Add(writer, "Box", unnamedEntry));
 
             XElement[] items = Items("Box");
+            Assert.Equal(2, items.Length);
             XElement mailPart = Item(items, "mail").Element("attachment");
             Assert.Equal(("a_b.txt", "a/b.txt", "mail part"), ((string)mailPart.Element("FileName"), (string)mailPart.Element("DisplayName"), Data(mailPart)));
             Assert.Equal("c_d.txt", (string)Item(items, "entry").Element("attachment").Element("FileName"));

@@ -70,7 +70,7 @@ namespace PSTWriter
 							if (String.IsNullOrEmpty(attach.ContentID) == false)
 							{
 								rdoObj.Fields[Names.PR_ATTACH_CONTENT_ID] = attach.ContentID;
-                                if (distListItem.HTMLBody == null || (distListItem.HTMLBody != null && distListItem.HTMLBody.IndexOf(attach.ContentID) != -1))
+                                if (distListItem.HTMLBody != null && distListItem.HTMLBody.IndexOf(attach.ContentID) != -1)
 								{
 								    rdoObj.Hidden = true;
 								}
@@ -396,6 +396,7 @@ namespace PSTWriter
             {
                 m_objLogFile.LogInformation(objException.Message);
                 m_objLogFile.LogInformation(objException.StackTrace);
+                return false;
             }
 
             return true;
@@ -495,6 +496,14 @@ namespace PSTWriter
                             m_objLogFile.LogInformation("In Attachment loop");
                             m_objLogFile.LogInformation(ex.Message);
                             m_objLogFile.LogInformation(ex.StackTrace);
+                        }
+                        finally
+                        {
+                            if (rdoObj != null)
+                            {
+                                if (Marshal.IsComObject(rdoObj)) Marshal.ReleaseComObject(rdoObj);
+                                rdoObj = null;
+                            }
                         }
                     }
                 }
@@ -801,6 +810,14 @@ namespace PSTWriter
                 m_objLogFile.LogInformation(ex.Message);
                 m_objLogFile.LogInformation(ex.StackTrace);
                 return false;
+            }
+            finally
+            {
+                if (rdoDistLstObj != null)
+                {
+                    if (Marshal.IsComObject(rdoDistLstObj)) Marshal.ReleaseComObject(rdoDistLstObj);
+                    rdoDistLstObj = null;
+                }
             }
 
             return true;

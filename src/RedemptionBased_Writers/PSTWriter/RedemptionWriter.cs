@@ -41,8 +41,8 @@ public partial class RedemptionWriter : PSTWriter
         {
             
             m_PSTMaxFileSize = TORTEZA.PSTWriter.CommonMessageLiterals.PSTMaxFileSizeLimit;
-            CreatePST(p_filePath, p_PSTFileMode);
             m_pstFileName = p_filePath;
+            CreatePST(p_filePath, p_PSTFileMode);
             m_originalPSTFileName = p_filePath;
             m_PSTMaxFileSize = p_PSTMaxFileSize;
             m_guid = Guid.NewGuid();
@@ -104,6 +104,7 @@ public partial class RedemptionWriter : PSTWriter
                             m_RDOPstStoreDest = m_RDOSessionForDest.LogonPstStore(filename, Redemption.rdoStoreType.olStoreDefault, profileName, null, null);
                             m_RDOPstStoreDest.ValidateIPMTree();
                             m_RDOFolderDest = m_RDOPstStoreDest.IPMRootFolder;
+                            m_pstFileName = filename;
                         }
 
                     }
@@ -175,6 +176,7 @@ public partial class RedemptionWriter : PSTWriter
                 foreach (GenericMessageItem messageItem in p_objItems)
                 {
                     ItemInfo obj = new ItemInfo();
+                    itemCreated = false;
                     readerID = p_objFolder.m_objFolderID.m_objMailboxId.m_strReaderID;
                     obj.FolderPath = folderPath;
                     obj.ReaderID = readerID;
@@ -233,6 +235,7 @@ public partial class RedemptionWriter : PSTWriter
                     for (int i = 0; i < p_objParams.Length; i++)
                     {
                         ItemInfo obj = new ItemInfo();
+                        itemCreated = false;
                         readerID = p_objFolder.m_objFolderID.m_objMailboxId.m_strReaderID;
                         obj.FolderPath = folderPath;
                         obj.ReaderID = readerID;
@@ -265,6 +268,7 @@ public partial class RedemptionWriter : PSTWriter
             }
             catch (Exception ex)
             {
+                m_itemCreated = false;
                 m_objLogFile.LogError(RedemptionWriter.CLASS_NAME, functionName + " Inner", " Exception :" + ex);
             }
             finally
@@ -492,7 +496,10 @@ public partial class RedemptionWriter : PSTWriter
                 folder = CreateFolderIfNotPresent(FolderPath);
 
                 AppointmentItem appObj = (AppointmentItem)p_messageItem;
-                setProperties(appObj, folder);
+                if (!setProperties(appObj, folder))
+                {
+                    return false;
+                }
             }
             catch (Exception ex)
             {

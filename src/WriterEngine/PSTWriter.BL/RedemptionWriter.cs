@@ -47,7 +47,10 @@ namespace PSTWriter
                 #region Try-Catch Block
                 try
                 {
-                    TaskItemToRDOTask(tskItem, ref newTaskItem);
+                    if (!TaskItemToRDOTask(tskItem, ref newTaskItem))
+                    {
+                        return false;
+                    }
                     #region Attachments
                     if (tskItem.Attachments != null && tskItem.Attachments.Count > 0)
                     {
@@ -72,10 +75,16 @@ namespace PSTWriter
                                 byte[] WriteData = attachment.AsArray;
 
                                 File.WriteAllBytes(temFilePath, WriteData);
-                                newTaskItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
-                                if (File.Exists(temFilePath))
+                                try
                                 {
-                                    File.Delete(temFilePath);
+                                    newTaskItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                                }
+                                finally
+                                {
+                                    if (File.Exists(temFilePath))
+                                    {
+                                        File.Delete(temFilePath);
+                                    }
                                 }
                                 attachment = null;
                             }
@@ -124,9 +133,10 @@ namespace PSTWriter
                                 }
                                 break;
                             case RecType.Monthly:
+                            case RecType.MonthlyNth:
                                 if (tskItem.ObjectRecurrence.MonthlyRecurrence != null)
                                 {
-                                    rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursMonthly;
+                                    rdoRecPattern.RecurrenceType = recurrence.RecurrencePattern == RecType.MonthlyNth ? rdoRecurrenceType.olRecursMonthNth : rdoRecurrenceType.olRecursMonthly;
                                     rdoRecPattern.Occurrences = recurrence.MonthlyRecurrence.Occurrence;
                                     rdoRecPattern.PatternStartDate = recurrence.RecurrenceStartDate;
                                     if (recurrence.MonthlyRecurrence.NoEndDate == false)
@@ -135,7 +145,7 @@ namespace PSTWriter
                                     }
                                 }
                                 break;
-                            case RecType.MonthlyNth:
+                            case RecType.rtYearly:
                                 if (tskItem.ObjectRecurrence.YearlyRecurrence != null)
                                 {
                                     rdoRecPattern.RecurrenceType = rdoRecurrenceType.olRecursYearly;
@@ -200,7 +210,6 @@ namespace PSTWriter
                 {
                     newTaskItem.Body = tskItem.Body;
                     newTaskItem.BodyFormat = 1;
-                    htmlSet = true;
                 }
                 newTaskItem.CardData = tskItem.CardData;
                 try
@@ -243,6 +252,7 @@ namespace PSTWriter
                 {
                     newTaskItem.HTMLBody = tskItem.HTMLBody;
                     newTaskItem.BodyFormat = 2;
+                    htmlSet = true;
                 }
                 newTaskItem.Importance = tskItem.Importance;
                 newTaskItem.InternetCodepage = tskItem.InternetCodepage;
@@ -346,7 +356,10 @@ namespace PSTWriter
 
                 try
                 {
-                    NoteItemToRDONote(nt, ref notetItem);
+                    if (!NoteItemToRDONote(nt, ref notetItem))
+                    {
+                        return false;
+                    }
                     #region Attachments
                     if (nt.Attachments != null && nt.Attachments.Count > 0)
                     {
@@ -364,10 +377,16 @@ namespace PSTWriter
                             //Persist attachment to temp file
                             byte[] WriteData = attachment.AsArray;
                             File.WriteAllBytes(temFilePath, WriteData);
-                            notetItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
-                            if (File.Exists(temFilePath))
+                            try
                             {
-                                File.Delete(temFilePath);
+                                notetItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                            }
+                            finally
+                            {
+                                if (File.Exists(temFilePath))
+                                {
+                                    File.Delete(temFilePath);
+                                }
                             }
                             attachment = null;
                         }
@@ -379,6 +398,7 @@ namespace PSTWriter
                 {
                     m_objLogFile.LogError(CLASS_NAME, methodName, " Exception while setting property :"
                         + newMailItemEx);
+                    return false;
                 }
                 #endregion
                 #endregion

@@ -38,9 +38,9 @@ namespace PSTWriter
                 {
                     rdoMail.Import(p_strEMLPath, rdoSaveAsType.olRFC822);
                 }
-                else
+                else if (!EmailItemToRDOMail(p_objMail, ref rdoMail, false))
                 {
-                    EmailItemToRDOMail(p_objMail, ref rdoMail, false);
+                    return false;
                 }
 
                 rdoMail.Save();
@@ -149,8 +149,14 @@ namespace PSTWriter
                         else
                         {
                             string localPath = SaveAttachToFile(null, attach);
-                            p_rdoMail.Attachments.Add(localPath, rdoAttachmentType.olByValue, count, attach.FileName);
-                            File.Delete(localPath);
+                            try
+                            {
+                                p_rdoMail.Attachments.Add(localPath, rdoAttachmentType.olByValue, count, attach.FileName);
+                            }
+                            finally
+                            {
+                                File.Delete(localPath);
+                            }
                         }
                     }
                 }
@@ -168,7 +174,7 @@ namespace PSTWriter
         /// </summary>
         /// <param name="p_strPreviousPath">Path returned for the previous attachment; the caller has deleted it</param>
         /// <param name="p_objAttachment">Attachment to write</param>
-        /// <returns>Path of the written file, which the caller deletes</returns>
+        /// <returns>Path of the written file, which the caller deletes; throws when it can't be written</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string SaveAttachToFile(string p_strPreviousPath, Attachment p_objAttachment)
         {
@@ -187,6 +193,7 @@ namespace PSTWriter
             catch (Exception ex)
             {
                 m_objLogFile.LogError(RedemptionWriter.CLASS_NAME, functionName, " Exception :" + ex);
+                throw;
             }
             return localPath;
         }

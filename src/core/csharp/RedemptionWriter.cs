@@ -365,7 +365,10 @@ namespace PSTWriter
                     {
                         journalMI = (RDOJournalItem)folder.Items.Add(rdoItemType.olJournalItem);
 
-                        JournalItemToRDOJrnl(l_journalItem, ref journalMI);
+                        if (!JournalItemToRDOJrnl(l_journalItem, ref journalMI))
+                        {
+                            return false;
+                        }
 
                         #region Attachments
 
@@ -389,11 +392,16 @@ namespace PSTWriter
                                     byte[] content = attach.AsArray;
 
                                     File.WriteAllBytes(localPath, content);
-                                    journalMI.Attachments.Add(localPath, rdoAttachmentType.olByValue, count, attach.FileName);
-
-                                    if (File.Exists(localPath))
+                                    try
                                     {
-                                        File.Delete(localPath);
+                                        journalMI.Attachments.Add(localPath, rdoAttachmentType.olByValue, count, attach.FileName);
+                                    }
+                                    finally
+                                    {
+                                        if (File.Exists(localPath))
+                                        {
+                                            File.Delete(localPath);
+                                        }
                                     }
 
                                     attach = null;
@@ -405,6 +413,7 @@ namespace PSTWriter
                     catch (Exception ex)
                     {
                         m_objLogFile.LogError(CLASS_NAME, FTITLE, " Exception while setting property :" + ex);
+                        return false;
                     }
 
                     journalMI.Save();
@@ -657,6 +666,10 @@ namespace PSTWriter
                     if (intBodyStartIndex != -1)
                     {
                         intBodyStartIndex = intBodyStartIndex + strSearchCharSet.Length;
+                        if (p_strHtmlBody[intBodyStartIndex] == '"')
+                        {
+                            intBodyStartIndex++;
+                        }
                         intCharSetEndQuoteIndex = p_strHtmlBody.IndexOf("\"", (intBodyStartIndex + 1));
 
                         if (intCharSetEndQuoteIndex == -1)

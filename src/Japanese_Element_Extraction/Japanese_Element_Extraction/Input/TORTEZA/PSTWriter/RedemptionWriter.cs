@@ -99,7 +99,7 @@ namespace PSTWriter
                     objCurRecMsg.ReminderSet = objMessagingItem.ReminderSet;
                     objCurRecMsg.ReminderSoundFile = objMessagingItem.ReminderSoundFile;
                     if (objMessagingItem.ReminderTime != DateTime.MinValue && objMessagingItem.ReminderTime != DateTime.MaxValue)
-                        objCurRecMsg.ReminderMinutesBeforeStart = objMessagingItem.ReminderMinutesBeforeStart;
+                        objCurRecMsg.ReminderTime = objMessagingItem.ReminderTime;
                 }
                 if (objMessagingItem.ReplyTime != DateTime.MinValue && objMessagingItem.ReplyTime != DateTime.MaxValue)
                     objCurRecMsg.ReplyTime = objMessagingItem.ReplyTime;
@@ -163,7 +163,8 @@ namespace PSTWriter
 
                 objCurRecMsg = (RDOAppointmentItem)objRdoFolder.Items.Add(Redemption.rdoItemType.olAppointmentItem);
 
-                AppointmentItemToRDOAppt(objMessagingItem, ref objCurRecMsg);
+                if (!AppointmentItemToRDOAppt(objMessagingItem, ref objCurRecMsg))
+                    return false;
                 if (objMessagingItem.Attachments != null && objMessagingItem.Attachments.Count > 0)
                 {
                     RDOAttachment objRDOAttachment = null;
@@ -226,12 +227,17 @@ namespace PSTWriter
                                     }
                                     byte[] byteArray = objCurAttachment.AsArray;
                                     System.IO.File.WriteAllBytes(strAttachmentStore, byteArray);
-                                    objRDOAttachment = objCurRecMsg.Attachments.Add(strAttachmentStore, rdoAttachmentType.olByValue, indexCount, objCurAttachment.FileName);
-                                    objRDOAttachment.Save();
-
-                                    if (System.IO.File.Exists(strAttachmentStore))
+                                    try
                                     {
-                                        System.IO.File.Delete(strAttachmentStore);
+                                        objRDOAttachment = objCurRecMsg.Attachments.Add(strAttachmentStore, rdoAttachmentType.olByValue, indexCount, objCurAttachment.FileName);
+                                        objRDOAttachment.Save();
+                                    }
+                                    finally
+                                    {
+                                        if (System.IO.File.Exists(strAttachmentStore))
+                                        {
+                                            System.IO.File.Delete(strAttachmentStore);
+                                        }
                                     }
                                 }
                                 else
@@ -247,11 +253,11 @@ namespace PSTWriter
                         {
                             m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, "While adding attachment :: ", ex);
                         }
-                    }
-                    if (objRDOAttachment != null)
-                    {
-                        if (Marshal.IsComObject(objRDOAttachment)) Marshal.ReleaseComObject(objRDOAttachment);
-                        objRDOAttachment = null;
+                        if (objRDOAttachment != null)
+                        {
+                            if (Marshal.IsComObject(objRDOAttachment)) Marshal.ReleaseComObject(objRDOAttachment);
+                            objRDOAttachment = null;
+                        }
                     }
                 }
                 if (objMessagingItem.IsRecurring)
@@ -325,6 +331,7 @@ namespace PSTWriter
                             }
                             catch (System.Exception)
                             {
+                                retVal = false;
                             }
                             objCurRecMsg.Save();
                             return retVal;
@@ -512,6 +519,7 @@ namespace PSTWriter
                                     catch (System.Exception e)
                                     {
                                         m_objLogFile.LogError(CLASS_NAME, METHOD_NAME, " Exception(relative) :" + e);
+                                        retVal = false;
                                     }
                                 }
                             }

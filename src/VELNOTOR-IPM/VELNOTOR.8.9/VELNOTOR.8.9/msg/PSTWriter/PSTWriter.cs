@@ -21,6 +21,7 @@ namespace PSTWriter
             Redemption.RDOFolder objFolder = null;
             TORTEZA.SysMessagingItems.ContactItem msgItem = null;
             Redemption.RDOContactItem objContact = null;
+            bool contactSaved = false;
             try
             {
                 //Redemption folder is created differently from the CDO Folder. So should create according to that.
@@ -32,7 +33,7 @@ namespace PSTWriter
 
                     try
                     {
-                        ContactItemToRDOCont(msgItem, ref objContact);
+                        contactSaved = ContactItemToRDOCont(msgItem, ref objContact);
 
                         if (msgItem.Attachments!=null && msgItem.Attachments.Count > 0)
                         {
@@ -62,6 +63,7 @@ namespace PSTWriter
                                     catch (Exception ex)
                                     {
                                         m_objLogFile.LogError(CLASS_NAME, FUNC_NAME, "Exception in write bytes", ex);
+                                        continue;
                                     }
 
                                     if (objAttachment.AttachmentContactPhoto)
@@ -84,11 +86,15 @@ namespace PSTWriter
 
                         UtilityCommon.InvokeGC();
 
-                        objContact.Save();
+                        if (contactSaved)
+                        {
+                            objContact.Save();
+                        }
                     }
                     catch (Exception ex)
                     {
                         m_objLogFile.LogError(CLASS_NAME, FUNC_NAME," Exception :" + ex);
+                        contactSaved = false;
                     }
                    
                     #region delete_attachment
@@ -115,7 +121,7 @@ namespace PSTWriter
                 objContact = null;
                 p_messageItem = null;
             }
-            return true;
+            return contactSaved;
         }
 
         /// <summary>
@@ -296,9 +302,9 @@ namespace PSTWriter
 
                 objContact.RecipientReassignmentProhibited = msgItem.RecipientReassignmentProhibited;
 
+                objContact.ReferredBy = msgItem.ReferredBy;
                 if (msgItem.ReminderSet)
                 {
-                    objContact.ReferredBy = msgItem.ReferredBy;
                     objContact.ReminderOverrideDefault = msgItem.ReminderOverrideDefault;
                     objContact.ReminderPlaySound = msgItem.ReminderPlaySound;
                     objContact.ReminderSet = msgItem.ReminderSet;
