@@ -3,8 +3,7 @@ namespace Redemption
 {
     public enum rdoAttachmentType
     {
-        olByValue = 1,
-        rdoFile = 1
+        olByValue = 1
     }
 
     public enum rdoDefaultFolders
@@ -22,7 +21,6 @@ namespace Redemption
         olMail = 0,
         olAppointmentItem = 1,
         olContactItem = 2,
-        rdoItemTypeContact = 2,
         olTaskItem = 3,
         olJournalItem = 4,
         olNoteItem = 5,

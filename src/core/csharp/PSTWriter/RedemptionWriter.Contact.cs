@@ -29,7 +29,7 @@ namespace PSTWriter
                 if (objFolder != null)
                 {
                     msgItem = (TORTEZA.SysMessagingItems.ContactItem)(Object)p_messageItem; // its compulsory to type-cast the p_messageItem 
-                    objContact = (Redemption.RDOContactItem)objFolder.Items.Add(Redemption.rdoItemType.rdoItemTypeContact);
+                    objContact = (Redemption.RDOContactItem)objFolder.Items.Add(Redemption.rdoItemType.olContactItem);
 
                     try
                     {
@@ -72,7 +72,7 @@ namespace PSTWriter
                                     }
                                     else
                                     {
-                                        objContact.Attachments.Add(outDir, Redemption.rdoAttachmentType.rdoFile, i, objAttachment.FileName);
+                                        objContact.Attachments.Add(outDir, Redemption.rdoAttachmentType.olByValue, i, objAttachment.FileName);
                                     }
 
                                     objAttachment = null;
