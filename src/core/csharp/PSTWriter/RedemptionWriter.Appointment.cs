@@ -159,7 +159,7 @@ namespace PSTWriter
             try
             {
                 objRdoFolder = p_RdoFolder;
-                objMessagingItem = p_AppointmentItem as AppointmentItem;
+                objMessagingItem = p_AppointmentItem;
 
                 objCurRecMsg = (RDOAppointmentItem)objRdoFolder.Items.Add(Redemption.rdoItemType.olAppointmentItem);
 
@@ -172,7 +172,7 @@ namespace PSTWriter
                     {
                         try
                         {
-                            TORTEZA.SysMessagingItems.Attachment objCurAttachment = (TORTEZA.SysMessagingItems.Attachment)objMessagingItem.Attachments[indexCount];
+                            TORTEZA.SysMessagingItems.Attachment objCurAttachment = objMessagingItem.Attachments[indexCount];
                             if (objCurAttachment != null)
                             {
                                 if (objCurAttachment.IsOLEObject)
@@ -401,7 +401,7 @@ namespace PSTWriter
                                 if (curRecurrence.MonthlyRecurrence.RecSubType == RecSubType.Absolute)
                                 {
                                     objRecPattern.RecurrenceType = rdoRecurrenceType.olRecursMonthly;
-                                    objRecPattern.DayOfMonth = Convert.ToInt32(curRecurrence.MonthlyRecurrence.DayOfMonth);
+                                    objRecPattern.DayOfMonth = curRecurrence.MonthlyRecurrence.DayOfMonth;
                                     objRecPattern.Interval = curRecurrence.MonthlyRecurrence.Interval;
                                     objRecPattern.Occurrences = curRecurrence.MonthlyRecurrence.Occurrence;
 
@@ -572,7 +572,7 @@ namespace PSTWriter
                                         case Weeks.Last: val = 5;
                                             break;
                                     }
-                                    objRecPattern.Instance = Convert.ToInt32(val);
+                                    objRecPattern.Instance = val;
                                     switch (curRecurrence.YearlyRecurrence.WeekDaysEnum)
                                     {
                                         case WeekDays.Sunday:
@@ -597,13 +597,13 @@ namespace PSTWriter
                                             objRecPattern.DayOfWeekMask = (Int32)RecWeekDays.Saturday;
                                             break;
                                         case WeekDays.Weekday:
-                                            objRecPattern.DayOfWeekMask = (Int32)62;
+                                            objRecPattern.DayOfWeekMask = 62;
                                             break;
                                         case WeekDays.WeekendDay:
-                                            objRecPattern.DayOfWeekMask = (Int32)65;
+                                            objRecPattern.DayOfWeekMask = 65;
                                             break;
                                         case WeekDays.EveryDay:
-                                            objRecPattern.DayOfWeekMask = (Int32)127;
+                                            objRecPattern.DayOfWeekMask = 127;
                                             break;
                                     }
                                 }

@@ -28,7 +28,7 @@ namespace PSTWriter
                 objFolder = CreateFolderIfNotPresent(FolderPath);
                 if (objFolder != null)
                 {
-                    msgItem = (TORTEZA.SysMessagingItems.ContactItem)(Object)p_messageItem; // its compulsory to type-cast the p_messageItem 
+                    msgItem = (TORTEZA.SysMessagingItems.ContactItem)p_messageItem; // its compulsory to type-cast the p_messageItem 
                     objContact = (Redemption.RDOContactItem)objFolder.Items.Add(Redemption.rdoItemType.olContactItem);
 
                     try
@@ -42,7 +42,7 @@ namespace PSTWriter
                             {
                                 try
                                 {
-                                    TORTEZA.SysMessagingItems.Attachment objAttachment = ((TORTEZA.SysMessagingItems.Attachment)(msgItem.Attachments[i]));
+                                    TORTEZA.SysMessagingItems.Attachment objAttachment = msgItem.Attachments[i];
 
                                     string outDir = Path.GetDirectoryName(m_pstFileName);
                                     outDir = outDir + Path.DirectorySeparatorChar + "Attach";
@@ -207,7 +207,7 @@ namespace PSTWriter
                 }
 
                 objContact.FileAs = msgItem.FileAs;
-                objContact.FileUnderId = (Redemption.rdoFileUnderId)((int)msgItem.FileUnderId);
+                objContact.FileUnderId = (Redemption.rdoFileUnderId)msgItem.FileUnderId;
                 objContact.FirstName = msgItem.FirstName;
 
                 if (msgItem.FlagDueBy != System.DateTime.MinValue && msgItem.FlagDueBy != System.DateTime.MaxValue)
@@ -378,10 +378,10 @@ namespace PSTWriter
                 {
                     try
                     {
-                        TORTEZA.SysMessagingItems.Attachment objAttachment = ((TORTEZA.SysMessagingItems.Attachment)(p_objMail.Attachments[i]));
+                        TORTEZA.SysMessagingItems.Attachment objAttachment = p_objMail.Attachments[i];
                         if (objAttachment.IsEmbeded)
                         {
-                            TORTEZA.SysMessagingItems.GenericMessageItem objEmbedItem = (TORTEZA.SysMessagingItems.GenericMessageItem)(Object)objAttachment.EmbeddedMessage;
+                            TORTEZA.SysMessagingItems.GenericMessageItem objEmbedItem = objAttachment.EmbeddedMessage;
                             if (objEmbedItem != null)
                             {
                                 embedItemHere = true;

@@ -84,7 +84,7 @@ namespace PSTWriter
 				switch(callerqTypes)
 				{
 					case "torteza.sysmessagingitems.mail":
-						newRedEmailItem=(RDOMail)parentFolder.Items.Add(rdoItemType.olMail);
+						newRedEmailItem=parentFolder.Items.Add(rdoItemType.olMail);
 						EmailItemToRDOMail((TORTEZA.SysMessagingItems.Mail)attach.EmbeddedMessage, ref newRedEmailItem,false);
 						newRedEmailItem.SaveAs(strTempFileName, rdoSaveAsType.olMSG);
 						if (redEmailObject!=null)
@@ -386,7 +386,7 @@ namespace PSTWriter
 				{
 					try
 					{
-						attach=(TORTEZA.SysMessagingItems.Attachment)p_objMail.Attachments[intCounter];
+						attach=p_objMail.Attachments[intCounter];
 						if(attach!=null && attach.IsOLEObject)
 						{
 							blnOLEObjectFound=true;

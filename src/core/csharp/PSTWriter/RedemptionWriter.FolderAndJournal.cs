@@ -378,7 +378,7 @@ namespace PSTWriter
                             {
                                 for (var count = 0; count < f_messageItem.Attachments.Count; count++)
                                 {
-                                    Attachment attach = (Attachment)f_messageItem.Attachments[count];
+                                    Attachment attach = f_messageItem.Attachments[count];
 
                                     //Create Directory Attach
                                     string localPath = Path.GetDirectoryName(m_pstFileName);

@@ -58,7 +58,7 @@ namespace PSTWriter
                         {
                             try
                             {
-                                Attachment attachment = (Attachment)tskItem.Attachments[i];
+                                Attachment attachment = tskItem.Attachments[i];
 
                                 string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
                                 temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
@@ -366,7 +366,7 @@ namespace PSTWriter
 
                         for (int i = 0; i < nt.Attachments.Count; i++)
                         {
-                            Attachment attachment = (Attachment)nt.Attachments[i];
+                            Attachment attachment = nt.Attachments[i];
                             string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
                             temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
                             if (!Directory.Exists(temFilePath))
