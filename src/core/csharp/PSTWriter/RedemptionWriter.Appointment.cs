@@ -154,14 +154,12 @@ namespace PSTWriter
             string METHOD_NAME = "setProperties";
             RDOAppointmentItem objCurRecMsg;
             AppointmentItem objMessagingItem;
-            RDOFolder objRdoFolder;
             bool retVal = true;
             try
             {
-                objRdoFolder = p_RdoFolder;
                 objMessagingItem = p_AppointmentItem;
 
-                objCurRecMsg = (RDOAppointmentItem)objRdoFolder.Items.Add(Redemption.rdoItemType.olAppointmentItem);
+                objCurRecMsg = (RDOAppointmentItem)p_RdoFolder.Items.Add(Redemption.rdoItemType.olAppointmentItem);
 
                 if (!AppointmentItemToRDOAppt(objMessagingItem, ref objCurRecMsg))
                     return false;
@@ -363,7 +361,6 @@ namespace PSTWriter
                                 }
                                 string inDays = curRecurrence.WeeklyRecurrence.WeekDays;
                                 string[] str = inDays.Split(new char[1] { ';' });
-                                string strDays = string.Empty;
                                 foreach (string s in str)
                                 {
                                     switch (s)

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.IO;
 using System.Runtime.CompilerServices;
 
@@ -8,12 +7,6 @@ namespace PSTWriter
 {
     public partial class RedemptionWriter : PSTWriter
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        void constructweekdaysstring()
-        {
-           
-        }
-
         [MethodImpl(MethodImplOptions.NoInlining)]
         bool SaveContactToPST(TORTEZA.SysMessagingItems.GenericMessageItem p_messageItem, string FolderPath)
         {

@@ -2,8 +2,6 @@ using TORTEZA.SysMessagingItems;
 using Redemption;
 using RedemptionCommon;
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 

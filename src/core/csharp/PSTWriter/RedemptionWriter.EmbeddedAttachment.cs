@@ -1,8 +1,5 @@
 using System;
-using TORTEZA.SysMessagingItems;
 using System.Runtime.InteropServices;
-using System.Diagnostics;
-using Logger;
 using System.IO;
 using System.Runtime.CompilerServices;
 using Redemption;

@@ -3,7 +3,6 @@ using System.IO;
 using TORTEZA.SysMessagingItems;
 using Redemption;
 using System.Runtime.CompilerServices;
-using Logger;
 using Attachment = TORTEZA.SysMessagingItems.Attachment;
 
 namespace PSTWriter
@@ -333,9 +332,6 @@ namespace PSTWriter
             string FTITLE = "createJournalItem";
             JournalItem l_journalItem = (JournalItem)f_messageItem;
             RDOFolder folder = null;
-            String Body = string.Empty;
-            String HTMLBody = string.Empty;
-            String RTFBody = string.Empty;
             RDOJournalItem journalMI = null;
 
             try
@@ -343,23 +339,6 @@ namespace PSTWriter
                 try
                 {
                     folder = CreateFolderIfNotPresent(FolderPath);
-
-                    String Subject = l_journalItem.Subject;
-                    String GenBody = l_journalItem.Body;
-                    DateTime messageClssCreatedTime = l_journalItem.CreationTime;
-                    DateTime end = l_journalItem.End;
-
-                    try
-                    {
-                        var journalMeeting = l_journalItem.Categories; // throws exception in some emails
-                    }
-                    catch (Exception ex)
-                    {
-
-                    }
-                    var attachments = f_messageItem.Attachments;
-
-                    journalMI = null;
 
                     try
                     {
@@ -637,7 +616,7 @@ namespace PSTWriter
 
             }
 
-            catch (Exception e)
+            catch (Exception)
             {
 
                 return null;

@@ -1,10 +1,8 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Runtime.CompilerServices;
 
 using TORTEZA.PSTWriter;
-using TORTEZA.Writer.SysWriterCommon;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
 
@@ -346,7 +344,6 @@ public partial class RedemptionWriter : PSTWriter
         public override bool AddItem(Folder p_objFolder, CreateParams p_objParams)
         {
             bool itemCreated = false;
-            string folderPathttt = string.Empty;
             string folderPath = string.Empty;
             string readerID = string.Empty;
             ItemInfo obj = new ItemInfo();
