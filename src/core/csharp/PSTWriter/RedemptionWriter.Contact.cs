@@ -365,9 +365,9 @@ namespace PSTWriter
                     return embedItemHere;
                 }
 
-                int atTCount = p_objMail.Attachments.Count;
+                int attachCount = p_objMail.Attachments.Count;
 
-                for (short i = 0; i < atTCount; i++)
+                for (short i = 0; i < attachCount; i++)
                 {
                     try
                     {

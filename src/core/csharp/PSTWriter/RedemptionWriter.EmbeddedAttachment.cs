@@ -77,8 +77,8 @@ namespace PSTWriter
 						parentFolder=(RDOFolder)distListItemObject.Parent;
 						break;
 				}
-				string callerqTypes=attach.EmbeddedMessage.GetType().ToString().ToLower();
-				switch(callerqTypes)
+				string embeddedMessageType=attach.EmbeddedMessage.GetType().ToString().ToLower();
+				switch(embeddedMessageType)
 				{
 					case "torteza.sysmessagingitems.mail":
 						newRedEmailItem=parentFolder.Items.Add(rdoItemType.olMail);

@@ -59,30 +59,30 @@ namespace PSTWriter
                             {
                                 Attachment attachment = tskItem.Attachments[i];
 
-                                string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
-                                temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
+                                string tempFilePath = Path.GetDirectoryName(this.m_pstFileName);
+                                tempFilePath = tempFilePath + Path.DirectorySeparatorChar + "Attach";
 
-                                if (!Directory.Exists(temFilePath))
+                                if (!Directory.Exists(tempFilePath))
                                 {
-                                    Directory.CreateDirectory(temFilePath);
+                                    Directory.CreateDirectory(tempFilePath);
                                 }
                                 attachment.FileName = attachment.FileName.Replace("\0", "");
                                 attachment.FileName = attachment.FileName.Replace("\r", "");
                                 attachment.FileName = attachment.FileName.Replace("\n", "");
-                                temFilePath = temFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
+                                tempFilePath = tempFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
 
                                 byte[] WriteData = attachment.AsArray;
 
-                                File.WriteAllBytes(temFilePath, WriteData);
+                                File.WriteAllBytes(tempFilePath, WriteData);
                                 try
                                 {
-                                    newTaskItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                                    newTaskItem.Attachments.Add(tempFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
                                 }
                                 finally
                                 {
-                                    if (File.Exists(temFilePath))
+                                    if (File.Exists(tempFilePath))
                                     {
-                                        File.Delete(temFilePath);
+                                        File.Delete(tempFilePath);
                                     }
                                 }
                                 attachment = null;
@@ -343,19 +343,19 @@ namespace PSTWriter
         {
             const string methodName = "SaveNoteItemToPST";
             NoteItem nt = null;
-            RDONoteItem notetItem = null;
+            RDONoteItem newNoteItem = null;
             RDOFolder pstFolder = null;
             try
             {
                 #region Try-Catch block
                 nt = (NoteItem)f_messageItem;
                 pstFolder = CreateFolderIfNotPresent(p_FolderPath);
-                notetItem = (RDONoteItem)pstFolder.Items.Add(rdoItemType.olNoteItem);
+                newNoteItem = (RDONoteItem)pstFolder.Items.Add(rdoItemType.olNoteItem);
                 #region Try - Catch Block
 
                 try
                 {
-                    if (!NoteItemToRDONote(nt, ref notetItem))
+                    if (!NoteItemToRDONote(nt, ref newNoteItem))
                     {
                         return false;
                     }
@@ -366,25 +366,25 @@ namespace PSTWriter
                         for (int i = 0; i < nt.Attachments.Count; i++)
                         {
                             Attachment attachment = nt.Attachments[i];
-                            string temFilePath = Path.GetDirectoryName(this.m_pstFileName);
-                            temFilePath = temFilePath + Path.DirectorySeparatorChar + "Attach";
-                            if (!Directory.Exists(temFilePath))
+                            string tempFilePath = Path.GetDirectoryName(this.m_pstFileName);
+                            tempFilePath = tempFilePath + Path.DirectorySeparatorChar + "Attach";
+                            if (!Directory.Exists(tempFilePath))
                             {
-                                Directory.CreateDirectory(temFilePath);
+                                Directory.CreateDirectory(tempFilePath);
                             }
-                            temFilePath = temFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
+                            tempFilePath = tempFilePath + Path.DirectorySeparatorChar + Path.GetFileName(attachment.FileName);
                             //Persist attachment to temp file
                             byte[] WriteData = attachment.AsArray;
-                            File.WriteAllBytes(temFilePath, WriteData);
+                            File.WriteAllBytes(tempFilePath, WriteData);
                             try
                             {
-                                notetItem.Attachments.Add(temFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
+                                newNoteItem.Attachments.Add(tempFilePath, rdoAttachmentType.olByValue, i, attachment.FileName);
                             }
                             finally
                             {
-                                if (File.Exists(temFilePath))
+                                if (File.Exists(tempFilePath))
                                 {
-                                    File.Delete(temFilePath);
+                                    File.Delete(tempFilePath);
                                 }
                             }
                             attachment = null;
@@ -393,15 +393,15 @@ namespace PSTWriter
                     #endregion
                 }
                 #region Catch Block
-                catch (Exception newMailItemEx)
+                catch (Exception newNoteItemEx)
                 {
                     m_objLogFile.LogError(CLASS_NAME, methodName, " Exception while setting property :"
-                        + newMailItemEx);
+                        + newNoteItemEx);
                     return false;
                 }
                 #endregion
                 #endregion
-                notetItem.Save();
+                newNoteItem.Save();
                 #endregion
             }
             #region Catch Block
@@ -414,7 +414,7 @@ namespace PSTWriter
             finally
             {
                 nt = null;
-                notetItem = null;
+                newNoteItem = null;
             }
             return true;
         }
@@ -423,113 +423,113 @@ namespace PSTWriter
         /// Copies the properties of a Note item onto the RDONoteItem.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool NoteItemToRDONote(NoteItem nt, ref RDONoteItem notetItem)
+        private bool NoteItemToRDONote(NoteItem nt, ref RDONoteItem newNoteItem)
         {
             const string methodName = "NoteItemToRDONote";
             try
             {
-                notetItem.AlternateRecipientAllowed = nt.AlternateRecipientAllowed;
-                notetItem.AutoForwarded = nt.AutoForwarded;
-                notetItem.BCC = nt.BCC;
+                newNoteItem.AlternateRecipientAllowed = nt.AlternateRecipientAllowed;
+                newNoteItem.AutoForwarded = nt.AutoForwarded;
+                newNoteItem.BCC = nt.BCC;
                 if (nt.Subject == null)
                 {
-                    notetItem.Subject = string.Empty;
+                    newNoteItem.Subject = string.Empty;
                 }
                 else
                 {
-                    notetItem.Subject = nt.Subject;
+                    newNoteItem.Subject = nt.Subject;
                 }
                 if (!string.IsNullOrEmpty(nt.Body))
                 {
-                    notetItem.Body = nt.Body;
+                    newNoteItem.Body = nt.Body;
                 }
-                notetItem.BodyFormat = nt.BodyFormat;
+                newNoteItem.BodyFormat = nt.BodyFormat;
                 try
                 {
-                    notetItem.Categories = nt.Categories;
+                    newNoteItem.Categories = nt.Categories;
                 }
                 catch (Exception catg)
                 {
                     m_objLogFile.LogError(CLASS_NAME, methodName, "error in setting categories", catg);
                 }
-                notetItem.CC = nt.CC;
-                notetItem.Color = (rdoNoteColor)nt.Color;
-                notetItem.Companies = nt.Companies;
-                notetItem.ConversationIndex = nt.ConversationIndex;
-                notetItem.ConversationTopic = nt.ConversationTopic;
+                newNoteItem.CC = nt.CC;
+                newNoteItem.Color = (rdoNoteColor)nt.Color;
+                newNoteItem.Companies = nt.Companies;
+                newNoteItem.ConversationIndex = nt.ConversationIndex;
+                newNoteItem.ConversationTopic = nt.ConversationTopic;
                 if (nt.DeferredDeliveryTime != DateTime.MinValue && nt.DeferredDeliveryTime != DateTime.MaxValue)
                 {
-                    notetItem.DeferredDeliveryTime = nt.DeferredDeliveryTime;
+                    newNoteItem.DeferredDeliveryTime = nt.DeferredDeliveryTime;
                 }
-                notetItem.DownloadPictures = nt.DownloadPictures;
+                newNoteItem.DownloadPictures = nt.DownloadPictures;
                 if (nt.ExpiryTime != DateTime.MaxValue && nt.ExpiryTime != DateTime.MinValue)
                 {
-                    notetItem.ExpiryTime = nt.ExpiryTime;
+                    newNoteItem.ExpiryTime = nt.ExpiryTime;
                 }
                 if (nt.FlagDueBy != DateTime.MinValue && nt.FlagDueBy != DateTime.MaxValue)
                 {
-                    notetItem.FlagDueBy = nt.FlagDueBy;
+                    newNoteItem.FlagDueBy = nt.FlagDueBy;
                 }
-                notetItem.FlagIcon = nt.FlagIcon;
-                notetItem.FlagRequest = nt.FlagRequest;
-                notetItem.FlagStatus = nt.FlagStatus;
-                notetItem.Height = nt.Height;
-                notetItem.HidePaperClip = nt.HidePaperClip;
+                newNoteItem.FlagIcon = nt.FlagIcon;
+                newNoteItem.FlagRequest = nt.FlagRequest;
+                newNoteItem.FlagStatus = nt.FlagStatus;
+                newNoteItem.Height = nt.Height;
+                newNoteItem.HidePaperClip = nt.HidePaperClip;
                 if (!string.IsNullOrEmpty(nt.HTMLBody))
                 {
-                    notetItem.HTMLBody = nt.HTMLBody;
+                    newNoteItem.HTMLBody = nt.HTMLBody;
                 }
-                notetItem.Importance = nt.Importance;
-                notetItem.InternetCodepage = nt.InternetCodepage;
-                notetItem.Left = nt.Left;
-                notetItem.Mileage = nt.Mileage;
-                notetItem.NoAging = nt.NoAging;
-                notetItem.OriginatorDeliveryReportRequested = nt.OriginatorDeliveryReportRequested;
-                notetItem.ReadReceiptRequested = nt.ReadReceiptRequested;
-                notetItem.ReceivedByEntryID = nt.ReceivedByEntryID;
-                notetItem.ReceivedByName = nt.ReceivedByName;
-                notetItem.ReceivedOnBehalfOfEntryID = nt.ReceivedOnBehalfOfEntryID;
-                notetItem.ReceivedOnBehalfOfName = nt.ReceivedOnBehalfOfName;
+                newNoteItem.Importance = nt.Importance;
+                newNoteItem.InternetCodepage = nt.InternetCodepage;
+                newNoteItem.Left = nt.Left;
+                newNoteItem.Mileage = nt.Mileage;
+                newNoteItem.NoAging = nt.NoAging;
+                newNoteItem.OriginatorDeliveryReportRequested = nt.OriginatorDeliveryReportRequested;
+                newNoteItem.ReadReceiptRequested = nt.ReadReceiptRequested;
+                newNoteItem.ReceivedByEntryID = nt.ReceivedByEntryID;
+                newNoteItem.ReceivedByName = nt.ReceivedByName;
+                newNoteItem.ReceivedOnBehalfOfEntryID = nt.ReceivedOnBehalfOfEntryID;
+                newNoteItem.ReceivedOnBehalfOfName = nt.ReceivedOnBehalfOfName;
                 if (nt.ReceivedTime != DateTime.MaxValue && nt.ReceivedTime != DateTime.MinValue)
                 {
-                    notetItem.ReceivedTime = nt.ReceivedTime;
+                    newNoteItem.ReceivedTime = nt.ReceivedTime;
                 }
-                notetItem.RecipientReassignmentProhibited = nt.RecipientReassignmentProhibited;
+                newNoteItem.RecipientReassignmentProhibited = nt.RecipientReassignmentProhibited;
                 if (nt.ReminderSet)
                 {
-                    notetItem.ReminderOverrideDefault = nt.ReminderOverrideDefault;
-                    notetItem.ReminderPlaySound = nt.ReminderPlaySound;
-                    notetItem.ReminderSet = nt.ReminderSet;
-                    notetItem.ReminderSoundFile = nt.ReminderSoundFile;
+                    newNoteItem.ReminderOverrideDefault = nt.ReminderOverrideDefault;
+                    newNoteItem.ReminderPlaySound = nt.ReminderPlaySound;
+                    newNoteItem.ReminderSet = nt.ReminderSet;
+                    newNoteItem.ReminderSoundFile = nt.ReminderSoundFile;
                     if (nt.ReminderTime != DateTime.MinValue && nt.ReminderTime != DateTime.MaxValue)
                     {
-                        notetItem.ReminderTime = nt.ReminderTime;
+                        newNoteItem.ReminderTime = nt.ReminderTime;
                     }
                 }
                 if (!string.IsNullOrEmpty(nt.RTFBody))
                 {
-                    notetItem.RTFBody = nt.RTFBody;
+                    newNoteItem.RTFBody = nt.RTFBody;
                 }
-                notetItem.SenderEmailAddress = nt.SenderEmailAddress;
-                notetItem.SenderEmailType = nt.SenderEmailType;
-                notetItem.SenderEntryID = nt.SenderEntryID;
-                notetItem.SenderName = nt.SenderName;
-                notetItem.Sensitivity = nt.Sensitivity;
-                notetItem.Sent = nt.Sent;
+                newNoteItem.SenderEmailAddress = nt.SenderEmailAddress;
+                newNoteItem.SenderEmailType = nt.SenderEmailType;
+                newNoteItem.SenderEntryID = nt.SenderEntryID;
+                newNoteItem.SenderName = nt.SenderName;
+                newNoteItem.Sensitivity = nt.Sensitivity;
+                newNoteItem.Sent = nt.Sent;
                 if (nt.SentOn != DateTime.MaxValue && nt.SentOn != DateTime.MinValue)
                 {
-                    notetItem.SentOn = nt.SentOn;
+                    newNoteItem.SentOn = nt.SentOn;
                 }
-                notetItem.SentOnBehalfOfEmailAddress = nt.SentOnBehalfOfEmailAddress;
-                notetItem.SentOnBehalfOfEmailType = nt.SentOnBehalfOfEmailType;
-                notetItem.SentOnBehalfOfEntryID = nt.SentOnBehalfOfEntryID;
-                notetItem.SentOnBehalfOfName = nt.SentOnBehalfOfName;
-                notetItem.Top = nt.Top;
-                notetItem.MessageClass = "IPM.StickyNote";
-                notetItem.To = nt.To;
-                notetItem.UnRead = nt.UnRead;
-                notetItem.VotingOptions = nt.VotingOptions;
-                notetItem.VotingResponse = nt.VotingResponse;
+                newNoteItem.SentOnBehalfOfEmailAddress = nt.SentOnBehalfOfEmailAddress;
+                newNoteItem.SentOnBehalfOfEmailType = nt.SentOnBehalfOfEmailType;
+                newNoteItem.SentOnBehalfOfEntryID = nt.SentOnBehalfOfEntryID;
+                newNoteItem.SentOnBehalfOfName = nt.SentOnBehalfOfName;
+                newNoteItem.Top = nt.Top;
+                newNoteItem.MessageClass = "IPM.StickyNote";
+                newNoteItem.To = nt.To;
+                newNoteItem.UnRead = nt.UnRead;
+                newNoteItem.VotingOptions = nt.VotingOptions;
+                newNoteItem.VotingResponse = nt.VotingResponse;
             }
             catch (Exception objEx)
             {
