@@ -306,8 +306,7 @@ namespace PSTWriter
                                         objRecPattern.PatternStartDate = curRecurrence.RecurrenceStartDate;
                                     if (!curRecurrence.DailyRecurrence.NoEndDate)
                                     {
-                                        if (curRecurrence.RecurrenceEndDate != DateTime.MinValue && curRecurrence.RecurrenceEndDate != DateTime.MaxValue &&
-                                        curRecurrence.RecurrenceEndDate != DateTime.MinValue && curRecurrence.RecurrenceEndDate != DateTime.MaxValue)
+                                        if (curRecurrence.RecurrenceEndDate != DateTime.MinValue && curRecurrence.RecurrenceEndDate != DateTime.MaxValue)
                                         {
                                             if (curRecurrence.RecurrenceEndDate == curRecurrence.RecurrenceStartDate)
                                             {

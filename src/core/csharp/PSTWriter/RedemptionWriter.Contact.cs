@@ -353,7 +353,7 @@ namespace PSTWriter
             return true;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        [MethodImpl(MethodImplOptions.NoInlining)]
         bool IsEmbeddedItemsPresent(TORTEZA.SysMessagingItems.Mail p_objMail)
         {
             bool embedItemHere = false;
