@@ -14,8 +14,7 @@ namespace PSTWriter
     {
         #region Member Functions
 
-        #region New Functions
-        #region createTaskItem
+        #region SaveTaskItemToPST
         /// <summary>
         /// Create a Task item & save to PST FILE.
         /// </summary>
@@ -25,10 +24,8 @@ namespace PSTWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private bool SaveTaskItemToPST(GenericMessageItem f_messageItem, string FolderPath)
         {
-            #region Constant
             #region Constants
             const string methodName = "createTaskItem";
-            #endregion
             #endregion
             #region Variables
             RDOFolder pstFolder = null;
@@ -36,14 +33,11 @@ namespace PSTWriter
             RDOTaskItem newTaskItem = null;
             RDORecurrencePattern rdoRecPattern = null;
             #endregion
-            #region try-catch block
             try
             {
-                #region Try - Catch block
                 pstFolder = CreateFolderIfNotPresent(FolderPath);
                 tskItem = (TaskItem)f_messageItem;
                 newTaskItem = (RDOTaskItem)pstFolder.Items.Add(rdoItemType.olTaskItem);
-                #region Try-Catch Block
                 try
                 {
                     if (!TaskItemToRDOTask(tskItem, ref newTaskItem))
@@ -160,30 +154,23 @@ namespace PSTWriter
                     }
                     #endregion
                 }
-                #region Catch Block
                 catch (Exception objEx)
                 {
                     m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
                 }
-                #endregion
-                #endregion
                 newTaskItem.Save();
-                #endregion
             }
-            #region Catch Block
             catch (Exception objEx)
             {
                 m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + objEx);
                 return false;
             }
-            #endregion
             finally
             {
                 pstFolder = null;
                 tskItem = null;
                 newTaskItem = null;
             }
-            #endregion
 
             return true;
         }
@@ -347,11 +334,9 @@ namespace PSTWriter
             RDOFolder pstFolder = null;
             try
             {
-                #region Try-Catch block
                 nt = (NoteItem)f_messageItem;
                 pstFolder = CreateFolderIfNotPresent(p_FolderPath);
                 newNoteItem = (RDONoteItem)pstFolder.Items.Add(rdoItemType.olNoteItem);
-                #region Try - Catch Block
 
                 try
                 {
@@ -392,25 +377,19 @@ namespace PSTWriter
                     }
                     #endregion
                 }
-                #region Catch Block
                 catch (Exception newNoteItemEx)
                 {
                     m_objLogFile.LogError(CLASS_NAME, methodName, " Exception while setting property :"
                         + newNoteItemEx);
                     return false;
                 }
-                #endregion
-                #endregion
                 newNoteItem.Save();
-                #endregion
             }
-            #region Catch Block
             catch (Exception saveItemEx)
             {
                 m_objLogFile.LogError(CLASS_NAME, methodName, " Exception :" + saveItemEx);
                 return false;
             }
-            #endregion
             finally
             {
                 nt = null;
@@ -538,7 +517,6 @@ namespace PSTWriter
             }
             return true;
         }
-        #endregion
         #endregion
         #endregion
     }
