@@ -113,17 +113,17 @@ namespace PSTWriter
         /// <summary>
         /// This function checks if the Redemption Folder matches given folder string taking into account URL encoding.
         /// </summary>
-        /// <param name="OutlookFolderName">RDOFolder that needs validation, typically an item of RDOFolder's Folders property</param>
+        /// <param name="OutlookFolder">RDOFolder that needs validation, typically an item of RDOFolder's Folders property</param>
         /// <param name="FolderToCheck">String value to match against</param>
         /// <returns>True if the folder name matches</returns>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private bool CheckIfFolderMatches(RDOFolder OutlookFolderName, string FolderToCheck)
+        private bool CheckIfFolderMatches(RDOFolder OutlookFolder, string FolderToCheck)
         {
             string Value = null;
             bool result = false;
             try
             {
-                Value = OutlookFolderName.Name;
+                Value = OutlookFolder.Name;
                 if (Value.ToLower() == FolderToCheck.ToLower())
                 {
                     result = true;
